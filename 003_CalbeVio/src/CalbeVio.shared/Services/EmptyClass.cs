@@ -1,0 +1,9 @@
+namespace CalbeVio.Services
+{
+    public class EmptyClass
+    {
+        public EmptyClass()
+        {
+        }
+    }
+}

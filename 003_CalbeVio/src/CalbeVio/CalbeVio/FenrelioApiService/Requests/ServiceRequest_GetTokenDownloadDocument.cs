@@ -1,0 +1,9 @@
+using CalbeVio.Model;
+
+namespace CalbeVio.FenrelioApiService.Requests
+{
+    public class ServiceRequest_GetTokenDownloadDocument : BaseBindingModel
+    {
+
+    }
+}

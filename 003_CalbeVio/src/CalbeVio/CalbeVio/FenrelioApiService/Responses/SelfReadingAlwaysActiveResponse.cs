@@ -1,0 +1,7 @@
+namespace CalbeVio.FenrelioApiService.Responses
+{
+    public class SelfReadingAlwaysActiveResponse
+    {
+        public bool isWindowSelfReport { get; set; }
+    }
+}

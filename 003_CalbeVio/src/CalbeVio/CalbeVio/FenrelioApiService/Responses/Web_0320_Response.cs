@@ -1,0 +1,7 @@
+namespace CalbeVio.FenrelioApiService.Responses
+{
+    public class Web0320Response
+    {
+       
+    }
+}

@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace CalbeVio.Controls
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AdvertisingTemplate : StackLayout
+    {
+        public AdvertisingTemplate()
+        {
+            InitializeComponent();
+        }
+
+    }
+}

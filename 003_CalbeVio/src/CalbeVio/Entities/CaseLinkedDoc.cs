@@ -1,0 +1,5 @@
+public class CaseLinkedDoc
+{
+    public string docType { get; set; }
+    public string docId { get; set; }
+}

@@ -1,0 +1,9 @@
+namespace CalbeVio.FenrelioApiService
+{
+    public class FenrelioApiEmptyClass
+    {
+        public FenrelioApiEmptyClass()
+        {
+        }
+    }
+}

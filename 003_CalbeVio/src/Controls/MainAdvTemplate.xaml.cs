@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace CalbeVio.Controls
+{
+    public partial class MainAdvTemplate : Frame
+    {
+        public MainAdvTemplate()
+        {
+            InitializeComponent();
+        }
+    }
+}

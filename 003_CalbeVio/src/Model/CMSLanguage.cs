@@ -1,0 +1,6 @@
+namespace CalbeVio.Model
+{
+    public class CMS_Language : CMS_BaseModel
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Newtonsoft.Json;
+using System.Collections.Generic;
+
+namespace CalbeVio.Models
+{
+    public class OffersList
+    {
+        [JsonProperty("Offers")]
+        public List<Offer> Offers { get; set; }
+    }
+}

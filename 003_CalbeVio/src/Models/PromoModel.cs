@@ -1,0 +1,7 @@
+namespace CalbeVio.Models
+{
+    public class PromoModel
+    {
+        public string Description { get; set; }
+    }
+}

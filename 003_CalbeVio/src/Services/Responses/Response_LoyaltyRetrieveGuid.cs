@@ -1,0 +1,7 @@
+namespace CalbeVio.FenrelioApiService.Responses
+{
+    public class LoyaltyRetrieveGuid
+    {
+        public string GUID { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace CalbeVio.ViewModels
+{
+    public class AccessPageViewModel : ViewModel.BaseViewModel
+    {
+        public AccessPageViewModel()
+        {
+            IsBusy = true;
+        }
+    }
+}

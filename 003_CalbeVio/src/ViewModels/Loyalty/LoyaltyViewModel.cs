@@ -1,0 +1,11 @@
+using MvvmHelpers;
+
+namespace CalbeVio.ViewModels
+{
+    public class LoyaltyViewModel : BaseViewModel
+    {
+        public LoyaltyViewModel()
+        {
+        }
+    }
+}
