@@ -6,7 +6,7 @@ using Xamarin.Forms;
 
 namespace DaldeTor
 {
-    public class PelroraHomeWidget
+    public class MidoriHomeWidget
     {
         [JsonProperty("reference")]
         public string Reference { get; set; }
@@ -37,6 +37,9 @@ namespace DaldeTor
 
         [JsonProperty("intent_params")]
         public Dictionary<string, object> IntentParams { get; set; }
+
+        [JsonProperty("goToUrl")]
+        public string GoToUrl { get; set; }
 
         [JsonProperty("activityInfo")]
         public string ActivityInfo { get; set; }
@@ -71,17 +74,17 @@ namespace DaldeTor
 
     }
 
-    public sealed class PelroraMicroappLib
+    public sealed class MidoriMicroappLib
     {
 
-        static readonly PelroraMicroappLib instance = new PelroraMicroappLib();
+        static readonly MidoriMicroappLib instance = new MidoriMicroappLib();
         IMicroappLibService microappLibService;
-        private PelroraMicroappLib()
+        private MidoriMicroappLib()
         {
             microappLibService = DependencyService.Get<IMicroappLibService>(DependencyFetchTarget.GlobalInstance);
         }
 
-        public static PelroraMicroappLib Instance
+        public static MidoriMicroappLib Instance
         {
             get
             {
@@ -95,12 +98,12 @@ namespace DaldeTor
         {
             if (!IsConfigured)
             {
-                throw new PelroraMicroappException(PelroraMicroappException.NotConfigured, "MicroApp not configured");
+                throw new MidoriMicroappException(MidoriMicroappException.NotConfigured, "MicroApp not configured");
             }
             return await microappLibService.ShowMicroAppHome();
         }
 
-        public async Task<bool> InitPelroraMicroApp(){
+        public async Task<bool> InitMidoriMicroApp(){
             return await microappLibService.InitMicroApp();
         }
 
@@ -110,10 +113,10 @@ namespace DaldeTor
             return IsConfigured;
         }
 
-        public async Task<List<PelroraHomeWidget>> GetWidgets(string userId)
+        public async Task<List<MidoriHomeWidget>> GetWidgets(string userId)
         {
             if(!IsConfigured){
-                throw new PelroraMicroappException(PelroraMicroappException.NotConfigured, "MicroApp not configured");
+                throw new MidoriMicroappException(MidoriMicroappException.NotConfigured, "MicroApp not configured");
             }
 
             var jsonString = await microappLibService.GetWidgets(userId);
@@ -121,14 +124,14 @@ namespace DaldeTor
                 return null;
             }
 
-            return JsonConvert.DeserializeObject<List<PelroraHomeWidget>>(jsonString);
+            return JsonConvert.DeserializeObject<List<MidoriHomeWidget>>(jsonString);
         }
 
         public async Task<List<PelroraHomeWidgetDetails>> GetWidgetDetails(string userId, string contractId)
         {
             if (!IsConfigured)
             {
-                throw new PelroraMicroappException(PelroraMicroappException.NotConfigured, "MicroApp not configured");
+                throw new MidoriMicroappException(MidoriMicroappException.NotConfigured, "MicroApp not configured");
             }
 
             var jsonString = await microappLibService.GetWidgetDetails(userId, contractId);
@@ -143,7 +146,7 @@ namespace DaldeTor
         public async Task<bool> NotificationClicked(Dictionary<string,object> notificationData){
             if (!IsConfigured)
             {
-                throw new PelroraMicroappException(PelroraMicroappException.NotConfigured, "MicroApp not configured");
+                throw new MidoriMicroappException(MidoriMicroappException.NotConfigured, "MicroApp not configured");
             }
 
             return await microappLibService.NotificationClicked(notificationData);

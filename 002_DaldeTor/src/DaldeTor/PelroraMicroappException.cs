@@ -1,28 +1,28 @@
 using System;
 namespace DaldeTor
 {
-    public class PelroraMicroappException : Exception
+    public class MidoriMicroappException : Exception
     {
         public readonly string code;
         public const string NotConfigured = "NotConfigured";
         public const string ConfigureError = "ConfigureError";
 
-        public PelroraMicroappException(string code) : base()
+        public MidoriMicroappException(string code) : base()
         {
             this.code = code;
         }
 
-        public PelroraMicroappException(string code,string msg) : base(msg)
+        public MidoriMicroappException(string code,string msg) : base(msg)
         {
             this.code = code;
         }
 
-        public PelroraMicroappException(string code, string msg, Exception inner) : base(msg, inner)
+        public MidoriMicroappException(string code, string msg, Exception inner) : base(msg, inner)
         {
             this.code = code;
         }
 
-        public PelroraMicroappException(string code, Exception inner) : base(inner.Message, inner)
+        public MidoriMicroappException(string code, Exception inner) : base(inner.Message, inner)
         {
             this.code = code;
         }

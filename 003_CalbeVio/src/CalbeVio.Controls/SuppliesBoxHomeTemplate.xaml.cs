@@ -78,6 +78,7 @@ namespace CalbeVio.Controls
                 if (((InfoPunto)obj.SupplyObj).Bills.Count > 0)
                 {
                     obj.lastBill = ((InfoPunto)obj.SupplyObj).Bills.First();
+                    obj.LastBillObj = obj.lastBill;
                     obj.FooterOptionTwo.IsVisible = false;
                     obj.FooterOptionFive.IsVisible = false;
                     obj.FooterOptionOne.IsVisible = false;

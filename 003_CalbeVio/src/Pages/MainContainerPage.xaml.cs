@@ -9,7 +9,6 @@ using CalbeVio.Pages.ProfilePages;
 using CalbeVio.Pages.ProfilePages.InfoPrivacy;
 using CalbeVio.Pages.ProfilePages.SupportPages;
 using CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages;
-using CalbeVio.Pages.Registration;
 using CalbeVio.Pages.SuppliesPages;
 using CalbeVio.Pages.SuppliesPages.SupplyDetailOffersPages;
 using CalbeVio.FenrelioApiService;
@@ -28,7 +27,6 @@ using Xamarin.CommunityToolkit.Helpers;
 using CalbeVio.Helpers;
 using System.Net.Http;
 using Newtonsoft.Json;
-using SVGImageCrossPlatform = CalbeVio.Controls.SVGImageCrossPlatform;
 using CarouselView.FormsPlugin.Abstractions;
 
 namespace CalbeVio.Pages
@@ -351,6 +349,51 @@ namespace CalbeVio.Pages
         {
             CMS_Initiative initiative = new CMS_Initiative { InitiativeType = "power2play", InitiativeUrl = "https://power2play.it/?accountId={0}" };
             GenericInitiative(initiative, new string[] { SavedEntityInstance.Fenrelio_AccountId });
+        }
+
+        async void InitiativeCard_Clicked(object sender, System.EventArgs e)
+        {
+            var grid = sender as Grid;
+            if (grid == null || grid.GestureRecognizers[0] == null)
+                return;
+            var initiative = (Model.CMS_Initiative)((TapGestureRecognizer)grid.GestureRecognizers[0])?.CommandParameter;
+            if (initiative == null)
+                return;
+            switch (initiative.InitiativeType)
+            {
+                case "power2play":
+                    GenericInitiative(initiative, new string[] { SavedEntityInstance.Fenrelio_AccountId });
+                    break;
+                case "fenrelio2play":
+                    Fenrelio2PlayInitiative();
+                    break;
+                case "concorso1000":
+                    Concorso1000();
+                    break;
+                case "samsung":
+                    var partnerCode = "Zenvotec";
+                    var date = DateTime.Now.AddSeconds(60).ToString("yyyyMMddHHmmss");
+                    var md5string = GetMd5.CreateMD5(partnerCode + date + FenrelioApiConstants.SamsungShopSharedSecret);
+                    GenericInitiative(initiative, new string[] { "Zenvotec", date, md5string });
+                    break;
+                case "aworld":
+                    var token = await Task.Run(MidoriViewModel.GenerateJWT);
+                    GenericInitiative(initiative, Array.Empty<string>(), token);
+                    break;
+                default:
+                    GenericInitiative(initiative, Array.Empty<string>());
+                    break;
+            }
+        }
+
+        private async Task CheckActiveSupply(bool isConcorso1000)
+        {
+            bool hasActiveSupply = (SavedEntityInstance.CurrentUserStatic?.LightInfoPunto.Any(x => x.infoPunto.statusAsset == "Active") ?? false)
+                || (SavedEntityInstance.CurrentUserStatic?.GasInfoPunto.Any(x => x.infoPunto.statusAsset == "Active") ?? false);
+            if (hasActiveSupply)
+                await LoyaltyActivation(isConcorso1000);
+            else
+                await Application.Current.MainPage.Navigation.PushAsync(new Pages.Midori.MidoriInfoPage(SavedEntityInstance.CurrentLightSupply, false, isConcorso1000));
         }
 
         private async void GenericInitiative(CMS_Initiative initiative, string[] urlParameters, string token = null)

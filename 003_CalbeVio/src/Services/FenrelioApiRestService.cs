@@ -363,7 +363,7 @@ namespace CalbeVio.FenrelioApiService
             await RenewToken(true);
             SetHeader();
             var response = await Post<FenrelioApiLoginResponse>(requestUri, loginModel.ToJsonContent()).ConfigureAwait(false);
-            SavedCookies = GetAllCookies(SavedEntityInstance.cookieContainerStatic);
+            SavedCookies = SavedEntityInstance.cookieContainerStatic.GetAllCookies();
             return response;
         }
 
@@ -373,7 +373,7 @@ namespace CalbeVio.FenrelioApiService
             await RenewToken(true);
             SetHeader();
             var response = await Post<FenrelioApiLoginMFAResponse>(requestUri, loginModel.ToJsonContent()).ConfigureAwait(false);
-            SavedCookies = GetAllCookies(SavedEntityInstance.cookieContainerStatic);
+            SavedCookies = SavedEntityInstance.cookieContainerStatic.GetAllCookies();
             return response;
         }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Plugin.Fingerprint.Abstractions;
-using CalbeVio.ConfigureApp;
 using CalbeVio.Helpers;
 using CalbeVio.Model;
 using CalbeVio.FenrelioApiService;
@@ -19,12 +18,6 @@ using Xamarin.Forms;
 using Newtonsoft.Json;
 using System.Net.Http;
 using CalbeVio.FenrelioApiService.Responses;
-using static CalbeVio.Helpers.FenrelioGenericConstants;
-using CalbeVio.FenrelioApiService.ApiComunication.ResponseHandlingProcess;
-using CalbeVio.Pages.PaperlessPages;
-using CalbeVio.FenrelioApiService.Requests.Descriptor;
-using CalbeVio.Pages.DomesticCanvassingPages;
-using CalbeVio.FenrelioApiService.Responses.Forecast;
 
 namespace CalbeVio.ViewModels
 {

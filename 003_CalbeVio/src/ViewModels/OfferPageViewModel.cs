@@ -1,6 +1,5 @@
 using CalbeVio.Helpers;
 using CalbeVio.Model;
-using CalbeVio.Model.PreAccessoApp;
 using CalbeVio.Models;
 using CalbeVio.ViewModel;
 using Xamarin.Forms;

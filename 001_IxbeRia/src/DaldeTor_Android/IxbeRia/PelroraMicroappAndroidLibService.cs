@@ -100,12 +100,12 @@ namespace IxbeRia
                    {
                        if (err != null)
                        {
-                           PelroraMicroappException exception = new PelroraMicroappException(err.Code, err.Msg, err.SourceException);
+                           MidoriMicroappException exception = new MidoriMicroappException(err.Code, err.Msg, err.SourceException);
                            result.SetException(exception);
                        }
                        else
                        {
-                           result.SetException(new PelroraMicroappException("ConfigureError", "Unknown error"));
+                           result.SetException(new MidoriMicroappException("ConfigureError", "Unknown error"));
                        }
                    });
 
@@ -127,12 +127,12 @@ namespace IxbeRia
                    {
                        if (err != null)
                        {
-                           PelroraMicroappException exception = new PelroraMicroappException(err.Code, err.Msg, err.SourceException);
+                           MidoriMicroappException exception = new MidoriMicroappException(err.Code, err.Msg, err.SourceException);
                            result.SetException(exception);
                        }
                        else
                        {
-                           result.SetException(new PelroraMicroappException("ConfigureError", "Unknown error"));
+                           result.SetException(new MidoriMicroappException("ConfigureError", "Unknown error"));
                        }
                    });
             microappNativeLib.GetWidgets(userId, callback);
@@ -153,12 +153,12 @@ namespace IxbeRia
                    {
                        if (err != null)
                        {
-                           PelroraMicroappException exception = new PelroraMicroappException(err.Code, err.Msg, err.SourceException);
+                           MidoriMicroappException exception = new MidoriMicroappException(err.Code, err.Msg, err.SourceException);
                            result.SetException(exception);
                        }
                        else
                        {
-                           result.SetException(new PelroraMicroappException("ConfigureError", "Unknown error"));
+                           result.SetException(new MidoriMicroappException("ConfigureError", "Unknown error"));
                        }
                    });
             microappNativeLib.GetWidgetDetails(userId, contractId, callback);
@@ -198,7 +198,7 @@ namespace IxbeRia
                  userId == null || userId.Length == 0 ||
                  token == null || token.Length == 0)
             {
-                throw new PelroraMicroappException("NotConfigured", "MicroApp not configured!");
+                throw new MidoriMicroappException("NotConfigured", "MicroApp not configured!");
             }
             Activity activity = Platform.CurrentActivity;
 
@@ -213,12 +213,12 @@ namespace IxbeRia
                   {
                       if (err != null)
                       {
-                          PelroraMicroappException exception = new PelroraMicroappException(err.Code, err.Msg, err.SourceException);
+                          MidoriMicroappException exception = new MidoriMicroappException(err.Code, err.Msg, err.SourceException);
                           result.SetException(exception);
                       }
                       else
                       {
-                          result.SetException(new PelroraMicroappException("ConfigureError", "Unknown error"));
+                          result.SetException(new MidoriMicroappException("ConfigureError", "Unknown error"));
                       }
                   });
             microappNativeLib.LauncMicroAppHome(activity, "", "", "", callback);
@@ -232,7 +232,7 @@ namespace IxbeRia
                 userId == null || userId.Length == 0 ||
                 token == null || token.Length == 0)
             {
-                throw new PelroraMicroappException("NotConfigured", "MicroApp not configured!");
+                throw new MidoriMicroappException("NotConfigured", "MicroApp not configured!");
             }
             Activity activity = Platform.CurrentActivity;
 
@@ -247,12 +247,12 @@ namespace IxbeRia
                   {
                       if (err != null)
                       {
-                          PelroraMicroappException exception = new PelroraMicroappException(err.Code, err.Msg, err.SourceException);
+                          MidoriMicroappException exception = new MidoriMicroappException(err.Code, err.Msg, err.SourceException);
                           result.SetException(exception);
                       }
                       else
                       {
-                          result.SetException(new PelroraMicroappException("ConfigureError", "Unknown error"));
+                          result.SetException(new MidoriMicroappException("ConfigureError", "Unknown error"));
                       }
                   });
             microappNativeLib.NotificationClicked(activity, notificationData, callback);

@@ -1,5 +1,4 @@
 using System;
-using CalbeVio.ExtendedElements;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -1,7 +1,4 @@
 using System;
-using CalbeVio.CachedImages;
-using CalbeVio.ExtendedElements;
-using CalbeVio.ExtendElements;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
 

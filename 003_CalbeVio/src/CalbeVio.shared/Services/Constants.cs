@@ -4,7 +4,7 @@ namespace CalbeVio.Services
 {
     public static class Constants
     {
-        public static string ApiUrl => "https://energy-app-api.example/{0}";
+        public static string ApiUrl => (System.Environment.GetEnvironmentVariable("CALBEVIO_SERVER") ?? "https://energy-app-api.example/") + "{0}";
 
         public static string PathSVGImages = "CalbeVio.SVGs";
         public enum BillStatus

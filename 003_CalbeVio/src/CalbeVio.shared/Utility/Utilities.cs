@@ -291,7 +291,7 @@ namespace CalbeVio.Utility
             Utilities.OpenBrowser(new Uri(string.Format(FenrelioApiConstants.SsoUrl, "energia/login?" + $"authentication={md5Resut}&accountId={fenrelioAccountId}&date={loginDateTimeNowString}" + $"&url={Url}")));
         }
 
-        public static void TraceAnalyticsPage(string eventname, Dictionary<string, string> dictionary)
+        public static void TraceAnalyticsPage(string eventname, Dictionary<string, string> dictionary = null)
         {
             var traceActive = ParameterHelper.GetParameteryKey("TRACE_ACTIVE");
             if ((traceActive ?? "") == "1")

@@ -1,6 +1,5 @@
 using System;
 using CalbeVio.Utility;
-using CalbeVio.Resx;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

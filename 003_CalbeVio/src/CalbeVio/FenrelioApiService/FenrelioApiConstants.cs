@@ -3,8 +3,8 @@ namespace CalbeVio.FenrelioApiService
     public static class FenrelioApiConstants
     {
         public static string SsoUrl { get; set; } = null;
-        public static string SalesforceUrl { get; set; } = "https://YOUR_MC_SUBDOMAIN.rest.marketingcloudapis.com";
-        public static string SalesforceUrlToken { get; set; } = "https://YOUR_MC_SUBDOMAIN.auth.marketingcloudapis.com";
+        public static string SalesforceUrl { get; set; } = System.Environment.GetEnvironmentVariable("CALBEVIO_SERVER") ?? "https://YOUR_MC_SUBDOMAIN.rest.marketingcloudapis.com";
+        public static string SalesforceUrlToken { get; set; } = System.Environment.GetEnvironmentVariable("CALBEVIO_SERVER") ?? "https://YOUR_MC_SUBDOMAIN.auth.marketingcloudapis.com";
         public static string ApiUrl { get; set; } = null;
         public static string SamsungShopSharedSecret { get; set; } = "YOUR_SHARED_SECRET";
         public static string VasEnergyMeter = "Fenrelio00343";

@@ -13,7 +13,7 @@ namespace CalbeVio.FenrelioApiService
 {
     public class MidoriRestService : IMidoriRestService, IDisposable
     {
-        public static string RestUrl = "https://certmidori.example/Midori-EXT";
+        public static string RestUrl = (Environment.GetEnvironmentVariable("CALBEVIO_SERVER") ?? "https://certmidori.example/") + "Midori-EXT";
         private HttpClient _client { get; set; }
         private HttpClientHandler _handler { get; set; }
         private bool _disposedValue;

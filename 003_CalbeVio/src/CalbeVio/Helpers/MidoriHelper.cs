@@ -34,6 +34,11 @@ namespace CalbeVio.Helpers
             }
         }
 
+        public static async Task LaunchMidori(bool isInHomePage, string url)
+        {
+            await SavedEntityInstance.MicroappLib.ShowMicroAppHome();
+        }
+
         public static async Task OpenMidoriNotificationReceived()
         {
             if (SavedEntityInstance.IsMidoriAvailable)

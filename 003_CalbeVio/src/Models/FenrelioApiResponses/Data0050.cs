@@ -1,5 +1,3 @@
-using System.Web.Services.Description;
-
 namespace CalbeVio.Models.FenrelioApiResponses
 {
     public class Data0050

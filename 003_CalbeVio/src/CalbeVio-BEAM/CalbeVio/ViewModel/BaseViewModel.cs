@@ -24,7 +24,7 @@ using CalbeVio.FenrelioApiService.Requests;
 using CalbeVio.FenrelioApiService.Responses;
 using System.Runtime.CompilerServices;
 using System.Threading;
-using Sharpnado.Shadows;
+using FenrelioApiResponses = CalbeVio.Models.FenrelioApiResponses;
 
 namespace CalbeVio.ViewModel
 {

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace CalbeVio.Resources
 {
-    [XamlFilePath("Resources/BasicStyle.xaml")]
     public partial class BasicStyle : ResourceDictionary
     {
         public BasicStyle() {

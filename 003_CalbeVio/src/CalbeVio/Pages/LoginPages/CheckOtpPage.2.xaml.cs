@@ -1,9 +1,6 @@
 namespace CalbeVio.Pages.LoginPages
 {
-    using LocalNotifications;
     using CalbeVio.Controls;
-    using CalbeVio.CustomClasses;
-    using CalbeVio.CustomClasses.Analytics;
     using CalbeVio.Helpers;
     using CalbeVio.Models;
     using CalbeVio.ViewModels;
@@ -363,7 +360,7 @@ namespace CalbeVio.Pages.LoginPages
                 HeightRequest = 18
             };
             icon.SetValue(IconSVG.ResourceIdProperty, "Exit.svg");
-            icon.SetValue(Layout.PaddingProperty, new Thickness(0, 10));
+            icon.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0, 10));
 
             var tap = new TapGestureRecognizer();
             tap.Tapped += tapped;
@@ -391,6 +388,7 @@ namespace CalbeVio.Pages.LoginPages
             return (T)Application.Current.Resources[key];
         }
         #endregion
+#if false
 
         private void backButton(object sender, EventArgs e)
         {
@@ -642,5 +640,6 @@ namespace CalbeVio.Pages.LoginPages
         }
 
         #endregion
+#endif
     }
 }

@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using CalbeVio.Controls;
 using CalbeVio.Utility;
-using CalbeVio.Pages.RegisterPages;
 using CalbeVio.Models.FenrelioApiResponses;
 using CalbeVio.Helpers;
 using System.Threading.Tasks;

@@ -12,6 +12,7 @@ using CalbeVio.FenrelioApiService.Requests;
 using CalbeVio.Helpers;
 using CalbeVio.Models.FenrelioApiResponses;
 using CalbeVio.ViewModels;
+using Label = Xamarin.Forms.Label;
 
 namespace CalbeVio.Pages.Midori
 {

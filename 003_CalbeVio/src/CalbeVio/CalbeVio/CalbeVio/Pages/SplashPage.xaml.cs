@@ -10,7 +10,6 @@ using CalbeVio.Models.FenrelioApiResponses;
 using CalbeVio.FenrelioApiService;
 using CalbeVio.FenrelioApiService.Responses;
 using CalbeVio.Utility;
-using CalbeVio.Utility.AlertUtility;
 using CalbeVio.ViewModels;
 using System;
 using System.Collections.Generic;
@@ -20,7 +19,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using static CalbeVio.Controls.StatusBar;
-using static CalbeVio.Models.AppModels;
 
 namespace CalbeVio.Pages
 {
@@ -297,7 +295,7 @@ namespace CalbeVio.Pages
                 SavedEntityInstance.CMSResourceUrlAppIcon = ParameterHelper.GetParameteryKey("cms-resource-appicon");
 
 
-                var api = "https://portal.example/{0}";
+                var api = (Environment.GetEnvironmentVariable("CALBEVIO_SERVER") ?? "https://portal.example/") + "{0}";
                 var sso = ParameterHelper.GetParameteryKey("sso-url");
                 FenrelioApiConstants.ApiUrl = api;
                 FenrelioApiConstants.SsoUrl = sso;

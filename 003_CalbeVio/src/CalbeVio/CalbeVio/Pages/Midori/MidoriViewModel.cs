@@ -1,4 +1,3 @@
-using CalbeVio.CustomRenders;
 using CalbeVio.Helpers;
 using CalbeVio.Models;
 using CalbeVio.Models.FenrelioApiResponses;

@@ -8,7 +8,6 @@ using CalbeVio.Utility;
 using CalbeVio.Pages.LoginPages.RecoveryPasswordPages;
 using CalbeVio.Models;
 using Plugin.Connectivity;
-using CalbeVio.MidoriTranslations;
 using CalbeVio.Helpers;
 using CalbeVio.FenrelioApiService.Responses;
 

@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System;
 using CalbeVio.Models;
-using CalbeVio.Pages.Holidays;
 using System.Runtime.CompilerServices;
 using CalbeVio.Pages.Midori;
 using DaldeTor;

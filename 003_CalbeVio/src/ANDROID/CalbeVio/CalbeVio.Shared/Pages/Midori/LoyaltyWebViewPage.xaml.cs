@@ -2,7 +2,6 @@ using System;
 
 using CalbeVio.ViewModels;
 using Xamarin.Forms;
-using CalbeVio.Helpers.Fenrelio;
 using CalbeVio.Controls;
 
 namespace CalbeVio.Pages.Midori

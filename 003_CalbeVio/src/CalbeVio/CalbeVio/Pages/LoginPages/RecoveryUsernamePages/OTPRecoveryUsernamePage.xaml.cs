@@ -84,7 +84,7 @@ namespace CalbeVio.Pages.LoginPages.RecoveryUsernamePages
 
             ViewModel.IsBusy = true;
 
-            SendOTPResponse responseOTP = await ViewModel.GetVerifyOTP_PUBLIC_Response(pinText, operatioID);
+            VerifyOTPResponse responseOTP = await ViewModel.GetVerifyOTP_PUBLIC_Response(pinText, operatioID);
 
             if (responseOTP.statusMessage == "OK")
             {

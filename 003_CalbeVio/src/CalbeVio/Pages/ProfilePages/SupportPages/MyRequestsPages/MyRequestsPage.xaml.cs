@@ -2,19 +2,14 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using CalbeVio.ApiServices;
-using DaldeTor.Models.Responses;
+using CalbeVio.Helpers;
 using CalbeVio.Controls;
 using Xamarin.CommunityToolkit.Extensions;
 using CalbeVio.Models;
-using DaldeTor.Models.Requests;
-using DaldeTor.Enums;
-using DaldeTor.Models.Structures;
 using System.Threading.Tasks;
 
 namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MyRequestsPage : BaseContentPage
     {
         #region - Const -
@@ -24,6 +19,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
         #endregion
 
         #region - Private -
+#if false
 
         List<ElementOptionsPopUp> RequestTypeList = new List<ElementOptionsPopUp>();
         List<ElementOptionsPopUp> RequestStatusList = new List<ElementOptionsPopUp>();
@@ -33,6 +29,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
 
         DestinatarioMicrodominio app;
 
+#endif
         StackLayout stackNothingRequests;
         StackLayout stackListRequests;
         ListView listRequests;
@@ -47,6 +44,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
         #endregion
 
         #region - Constructors -
+#if false
 
         public MyRequestsPage()
         {
@@ -65,6 +63,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
             }
         }
 
+#endif
         #endregion
 
         #region - Layout -
@@ -80,13 +79,13 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
             topBar.SetValue(TopBar.ViewLabelProperty, true);
             topBar.SetValue(TopBar.ViewBackProperty, true);
             topBar.SetValue(TopBar.ViewFiltersProperty, true);
-            topBar.Title = Utilities.Translate("Lbl_Profilo_Support_MyRequests");
+            topBar.Title = TranslateHelper.GetTranslateByKey("Lbl_Profilo_Support_MyRequests");
             topBar.OnBackClicked += backButton;
             topBar.OnFiltersClicked += TopBar_OnFiltersClicked;
 
             Label lblDescription = new Label
             {
-                Text = Utilities.Translate("Lbl_Profilo_Support_MyRequests_Description"),
+                Text = TranslateHelper.GetTranslateByKey("Lbl_Profilo_Support_MyRequests_Description"),
                 Style = (Style)Application.Current.Resources["BodyBig"],
                 TextColor = (Color)Application.Current.Resources["Gray"]
             };
@@ -100,7 +99,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
 
             Label lblNoRequestTitle = new Label
             {
-                Text = Utilities.Translate("Lbl_Profilo_Support_MyRequests_NoRequestTitle"),
+                Text = TranslateHelper.GetTranslateByKey("Lbl_Profilo_Support_MyRequests_NoRequestTitle"),
                 Style = (Style)Application.Current.Resources["Headline2"],
                 TextColor = (Color)Application.Current.Resources["Purple"],
                 HorizontalOptions = LayoutOptions.Center,
@@ -109,7 +108,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
 
             Label lblNoRequestDescription = new Label
             {
-                Text = Utilities.Translate("Lbl_Profilo_Support_MyRequests_NoRequestDescription"),
+                Text = TranslateHelper.GetTranslateByKey("Lbl_Profilo_Support_MyRequests_NoRequestDescription"),
                 Style = (Style)Application.Current.Resources["BodyBig"],
                 TextColor = (Color)Application.Current.Resources["UltraLightGray"],
                 HorizontalTextAlignment = TextAlignment.Center,
@@ -135,7 +134,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
                 SeparatorVisibility = SeparatorVisibility.None,
                 BackgroundColor = (Color)Application.Current.Resources["White"],
                 VerticalScrollBarVisibility = ScrollBarVisibility.Never,
-                ItemTemplate = new DataTemplate(LoadRequestItemTemplate)
+                ItemTemplate = new DataTemplate(LoadDataTemplate)
             };
 
             stackListRequests = new StackLayout
@@ -174,7 +173,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
             {
                 TextColor = (Color)Application.Current.Resources["Purple"],
                 HorizontalOptions = LayoutOptions.EndAndExpand,
-                Text = Utilities.Translate("Lbl_Profilo_Support_MyRequests_Reset"),
+                Text = TranslateHelper.GetTranslateByKey("Lbl_Profilo_Support_MyRequests_Reset"),
                 Style = (Style)Application.Current.Resources["ButtonSmall"]
             };
             TapGestureRecognizer resetTap = new TapGestureRecognizer();
@@ -207,7 +206,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
 
             Label lblFilters = new Label
             {
-                Text = Utilities.Translate("Lbl_SupplyDetailPage_Filters"),
+                Text = TranslateHelper.GetTranslateByKey("Lbl_SupplyDetailPage_Filters"),
                 Style = (Style)Application.Current.Resources["Headline1"],
                 TextColor = (Color)Application.Current.Resources["Purple"],
                 HorizontalOptions = LayoutOptions.Start
@@ -215,7 +214,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
 
             Label lblPeriod = new Label
             {
-                Text = Utilities.Translate("bills_page_private_area_period_select_title"),
+                Text = TranslateHelper.GetTranslateByKey("bills_page_private_area_period_select_title"),
                 Style = (Style)Application.Current.Resources["subheading"],
                 TextColor = (Color)Application.Current.Resources["Gray"],
                 TextTransform = TextTransform.Uppercase
@@ -227,7 +226,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
                 Orientation = StackOrientation.Vertical,
                 Spacing = 20
             };
-            BindableLayout.SetItemTemplate(stackRadioButtonsFilters, new DataTemplate(LoadRadioButtonFilterTemplate));
+            BindableLayout.SetItemTemplate(stackRadioButtonsFilters, new DataTemplate(CreatePeriodFilterItem));
 
             StackLayout stackRadioButtonsContainer = new StackLayout();
             stackRadioButtonsContainer.Children.Add(stackRadioButtonsFilters);
@@ -236,7 +235,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
             {
                 TextColor = (Color)Application.Current.Resources["Gray"],
                 Style = (Style)Application.Current.Resources["subheading"],
-                Text = Utilities.Translate("Lbl_Profilo_Support_MyRequests_PopUp_RequestStatus")
+                Text = TranslateHelper.GetTranslateByKey("Lbl_Profilo_Support_MyRequests_PopUp_RequestStatus")
             };
 
             stackStatusRequestFilter = new FlexLayout
@@ -245,7 +244,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
                 Wrap = FlexWrap.Wrap,
                 JustifyContent = FlexJustify.Start
             };
-            BindableLayout.SetItemTemplate(stackStatusRequestFilter, new DataTemplate(LoadStatusFilterTemplate));
+            BindableLayout.SetItemTemplate(stackStatusRequestFilter, new DataTemplate(CreateFilterButtonItem));
 
             StackLayout stackStatus = new StackLayout
             {
@@ -259,7 +258,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
             {
                 TextColor = (Color)Application.Current.Resources["Gray"],
                 Style = (Style)Application.Current.Resources["subheading"],
-                Text = Utilities.Translate("Lbl_Profilo_Support_MyRequests_PopUp_RequestType")
+                Text = TranslateHelper.GetTranslateByKey("Lbl_Profilo_Support_MyRequests_PopUp_RequestType")
             };
 
             stackTypeFilter = new FlexLayout
@@ -268,7 +267,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
                 Wrap = FlexWrap.Wrap,
                 JustifyContent = FlexJustify.Start
             };
-            BindableLayout.SetItemTemplate(stackTypeFilter, new DataTemplate(LoadTypeFilterTemplate));
+            BindableLayout.SetItemTemplate(stackTypeFilter, new DataTemplate(CreateFilterButtonItem));
 
             StackLayout stackType = new StackLayout
             {
@@ -295,7 +294,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
             applyFiltersButton = new Button
             {
                 StyleId = "applyFiltersButton",
-                Text = Utilities.Translate("Lbl_Profilo_Support_MyRequests_PopUp_ApplyButton"),
+                Text = TranslateHelper.GetTranslateByKey("Lbl_Profilo_Support_MyRequests_PopUp_ApplyButton"),
                 Style = (Style)Application.Current.Resources["PurpleButton"],
                 IsEnabled = false,
                 VerticalOptions = LayoutOptions.EndAndExpand
@@ -351,6 +350,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
         }
 
         #endregion
+#if false
 
         #region - Events -
 
@@ -657,5 +657,6 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
         {
             DatiGlobali.DataRequestFilter.DataCreazione = param2;
         }
+#endif
     }
 }

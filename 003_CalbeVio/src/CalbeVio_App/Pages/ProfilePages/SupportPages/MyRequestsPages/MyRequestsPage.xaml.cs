@@ -12,7 +12,6 @@ using Xamarin.Forms.Xaml;
 namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Pages/ProfilePages/SupportPages/MyRequestsPages/MyRequestsPage.xaml")]
     public partial class MyRequestsPage : BaseContentPage
     {
         protected override async void OnAppearing()

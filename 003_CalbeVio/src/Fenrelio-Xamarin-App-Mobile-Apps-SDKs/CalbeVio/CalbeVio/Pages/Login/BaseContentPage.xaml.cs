@@ -1,5 +1,4 @@
 using CalbeVio.Controls;
-using CalbeVio.ModelServices;
 using CalbeVio.Utility;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
@@ -7,19 +6,11 @@ using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using System;
 using Xamarin.Essentials;
 using CalbeVio.Model;
-using CalbeVio.ServerRequest;
-using CalbeVio.Methods;
-using Constants = CalbeVio.Utility.Constants;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using Plugin.Connectivity;
 using System.IO.Compression;
-using CalbeVio.Model.ReverseGeocoding;
-using CalbeVio.Core.ReverseGeocoding;
 using Newtonsoft.Json;
-using CalbeVio.Core.Utils;
-using static CalbeVio.Pages.Home.HomePage;
-using static CalbeVio.Utility.Constants;
 
 namespace CalbeVio.Pages
 {

@@ -1,5 +1,4 @@
 using System;
-using CalbeVio.Components.Loading;
 using CalbeVio.Helpers;
 using CalbeVio.Models;
 using CalbeVio.Models.FenrelioApiResponses;

@@ -1,7 +1,5 @@
-using CalbeVio.Activities;
 using CalbeVio.Models;
 using CalbeVio.ViewModels;
-using CalbeVio.Views.PopUps;
 using System;
 using System.IO;
 using System.Threading.Tasks;

@@ -1,9 +1,7 @@
 using CalbeVio.Controls;
 using CalbeVio.Helpers;
-using CalbeVio.Managers;
 using CalbeVio.Model;
 using CalbeVio.Models.FenrelioApiResponses;
-using CalbeVio.Models.UI;
 using CalbeVio.FenrelioApiService;
 using CalbeVio.FenrelioApiService.Requests;
 using CalbeVio.Utility;

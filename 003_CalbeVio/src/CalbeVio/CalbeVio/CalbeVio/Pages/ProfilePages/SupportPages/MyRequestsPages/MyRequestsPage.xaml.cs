@@ -8,14 +8,8 @@ using Xamarin.Forms.Xaml;
 
 namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MyRequestsPage : BaseContentPage
     {
-        public MyRequestsPage()
-        {
-            InitializeComponent();
-        }
-
         private ViewCell LoadDataTemplate()
         {
             var cell = new ViewCell();

@@ -6,7 +6,6 @@ using CalbeVio.Helpers;
 using CalbeVio.Models;
 using CalbeVio.Model;
 using CalbeVio.Models.FenrelioApiResponses;
-using CalbeVio.Pages.DocumentsPages;
 using CalbeVio.FenrelioApiService;
 using CalbeVio.FenrelioApiService.Requests;
 using CalbeVio.FenrelioApiService.Responses;

@@ -1,0 +1,7 @@
+namespace CalbeVio.Services
+{
+    public interface IListenToSmsRetriever
+    {
+        void ListenToSmsRetriever();
+    }
+}

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace CalbeVio.Utility
+{
+    public class CustomActivityIndicator : ActivityIndicator
+    {
+    }
+}

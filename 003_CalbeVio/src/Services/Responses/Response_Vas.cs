@@ -1,0 +1,6 @@
+namespace CalbeVio.FenrelioApiService.Responses
+{
+    public class Vas
+    {
+    }
+}

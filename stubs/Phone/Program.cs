@@ -1,0 +1,26 @@
+// Stand-in for the Android device: `dotnet run --project stubs/Phone [--offline]` starts the app, prints the screen, reads commands.
+using System;
+using System.Linq;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace Stubs.Phone
+{
+    static class Program
+    {
+        static async Task Main(string[] args)
+        {
+            Console.OutputEncoding = Encoding.UTF8;
+            using var phone = await Phone.StartAsync(args.Contains("--offline"), output: Console.Out);
+            Console.WriteLine(phone.Screen());
+            Console.WriteLine(Phone.Usage);
+            string line;
+            while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+            {
+                if (Console.IsInputRedirected) Console.WriteLine("> " + line);
+                try { Console.WriteLine(await phone.Do(line)); }
+                catch (Exception e) when (e is ArgumentException || e is FormatException || e is Newtonsoft.Json.JsonException) { Console.WriteLine(e.Message); }
+            }
+        }
+    }
+}
