@@ -29,6 +29,7 @@ namespace Plugin.Media.Abstractions
     {
         readonly string path;
         public MediaFile(string path) { this.path = path; }
+        public string Path => path;
         public Stream GetStream() => File.OpenRead(path);
     }
 

@@ -5,10 +5,9 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
-using CalbeVio;
-using CalbeVio.Pages;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Stubs.Server;
@@ -79,6 +78,8 @@ namespace Stubs.Phone
         public const string PushToken = "phone-push-token";
         public const string Usage = "commands: tap N | type N text | pick N item | back | answer BUTTON | file PATH | push JSON | link URI | quit";
         static readonly string[] Extras = { "p_id", "title", "body", "action_command", "action_type", "type", "owner_id", "house_id", "id_dispositivo", "device", "dato", "stato", "num_giorni", "percentuale", "fasce_giornata", "nr_punti_efficienza", "elettrodomestico", "percentuale_elettrodomestico", "attivita", "percentuale_attivita", "titolo_consiglio", "text_consiglio", "tipo_consilgio", "is_alerts", "type_cliente", "contatore", "url_plot" };
+        const BindingFlags Call = BindingFlags.Public | BindingFlags.Instance | BindingFlags.InvokeMethod | BindingFlags.DoNotWrapExceptions;
+        static readonly Assembly AppAssembly = Assembly.Load("CalbeVio");
         static int Ms(string name, int value) => int.TryParse(Environment.GetEnvironmentVariable(name), out var v) ? v : value;
         public static int QuietMs = Ms("CALBEVIO_QUIET_MS", 300), CapMs = Ms("CALBEVIO_IDLE_CAP_MS", 30000);
 
@@ -97,7 +98,7 @@ namespace Stubs.Phone
         }
 
         public StandInServer Server { get; private set; }
-        public App App { get; private set; }
+        public Application App { get; private set; }
         public TextWriter Output { get; set; }
         public IReadOnlyList<string> Events { get { lock (events) return events.ToList(); } }
         public IReadOnlyList<Dialog> OpenDialogs => Dialogs.Open.Where(d => !stale.Contains(d)).ToList();
@@ -126,8 +127,8 @@ namespace Stubs.Phone
             DeviceHost.Pick = Pick;
             Device.MainContext = ui;
             Device.OpenUriAction = uri => Event("[device] OpenUri: " + uri);
-            App = new App();
-            App.SavePushToken(PushToken);
+            App = (Application)Activator.CreateInstance(AppAssembly.GetType("CalbeVio.App", true), Call, null, null, null);
+            Invoke(App, "SavePushToken", PushToken);
             if (push != null) Notify(push);
             if (link != null) App.SendOnAppLinkRequestReceived(link);
             App.SendStart();
@@ -138,14 +139,17 @@ namespace Stubs.Phone
         {
             var extras = JObject.Parse(json);
             var values = Extras.ToDictionary(k => k, k => (string)extras[k]);
-            (Application.Current as App).NewNotification(JsonConvert.SerializeObject(values));
+            Invoke(Application.Current, "NewNotification", JsonConvert.SerializeObject(values));
         }
 
         void Back()
         {
-            BaseContentPage page = Application.Current.MainPage.Navigation.NavigationStack.LastOrDefault() as BaseContentPage;
-            page?.backButton(null, null);
+            var page = Application.Current.MainPage.Navigation.NavigationStack.LastOrDefault();
+            if (AppAssembly.GetType("CalbeVio.Pages.BaseContentPage", true).IsInstanceOfType(page)) Invoke(page, "backButton", null, null);
         }
+
+        // The app's own members, by name: the Phone builds whether or not the app's start files are in the build.
+        static void Invoke(object target, string method, params object[] args) => target.GetType().InvokeMember(method, Call, null, target, args);
 
         string Pick(string kind)
         {

@@ -1,4 +1,3 @@
-using CalbeVio.ApiClient;
 using Sharpnado.Shades;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -16,6 +16,8 @@ namespace CalbeVio.Model
         public string SupportType { get; set; }
         public string SupportValue { get; set; }
         public string SupportParentKey { get; set; }
+        public int SupportOrder { get; set; }
+        public int Order { get => SupportOrder; set => SupportOrder = value; }
     }
 
 

@@ -7,6 +7,7 @@ using CalbeVio.Helpers;
 using static Android.Provider.ContactsContract.CommonDataKinds;
 using static Xamarin.Essentials.Platform;
 
+[assembly: Xamarin.Forms.Dependency(typeof(AppSettingsInterface))]
 namespace MyApp.Droid
 {
     public class AppSettingsInterface : IAppSettingsHelper

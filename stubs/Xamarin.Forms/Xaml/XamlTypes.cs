@@ -69,7 +69,7 @@ namespace Xamarin.Forms.Internals
 
         object INameScope.FindByName(string name) => names.TryGetValue(name, out var o) ? o : null;
 
-        void INameScope.RegisterName(string name, object scopedElement)
+        public void RegisterName(string name, object scopedElement)
         {
             if (names.ContainsKey(name))
                 throw new ArgumentException($"An element with the name \"{name}\" already exists in this NameScope");

@@ -1,7 +1,4 @@
 using System;
-using CalbeVio.CachedImages;
-using CalbeVio.ExtendedElements;
-using CalbeVio.ExtendElements;
 using Xamarin.Forms;
 
 namespace CalbeVio.Controls
@@ -39,6 +36,22 @@ namespace CalbeVio.Controls
         {
             get { return (Color)GetValue(PlaceHolderColorTextProperty); }
             set { SetValue(PlaceHolderColorTextProperty, value); }
+        }
+
+        public static readonly BindableProperty BorderColorProperty = BindableProperty.Create(nameof(BorderColor), typeof(Color), typeof(CustomPicker), Color.Default);
+
+        public Color BorderColor
+        {
+            get { return (Color)GetValue(BorderColorProperty); }
+            set { SetValue(BorderColorProperty, value); }
+        }
+
+        public static readonly BindableProperty TitleFontProperty = BindableProperty.Create(nameof(TitleFont), typeof(string), typeof(CustomPicker));
+
+        public string TitleFont
+        {
+            get { return (string)GetValue(TitleFontProperty); }
+            set { SetValue(TitleFontProperty, value); }
         }
         #endregion
         #region Event CallToNativeMethod

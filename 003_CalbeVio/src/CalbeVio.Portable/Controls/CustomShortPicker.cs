@@ -1,6 +1,3 @@
-using CalbeVio.CachedImages;
-using CalbeVio.ExtendedElements;
-using CalbeVio.ExtendElements;
 using Xamarin.Forms;
 
 namespace CalbeVio.Controls
@@ -43,6 +40,22 @@ namespace CalbeVio.Controls
         {
             get { return (Color)GetValue(PlaceHolderColorTextProperty); }
             set { SetValue(PlaceHolderColorTextProperty, value); }
+        }
+
+        public static readonly BindableProperty BorderColorProperty = BindableProperty.Create(nameof(BorderColor), typeof(Color), typeof(CustomShortPicker), Color.Default);
+
+        public Color BorderColor
+        {
+            get { return (Color)GetValue(BorderColorProperty); }
+            set { SetValue(BorderColorProperty, value); }
+        }
+
+        public static readonly BindableProperty TitleFontProperty = BindableProperty.Create(nameof(TitleFont), typeof(string), typeof(CustomShortPicker));
+
+        public string TitleFont
+        {
+            get { return (string)GetValue(TitleFontProperty); }
+            set { SetValue(TitleFontProperty, value); }
         }
         #endregion
     }

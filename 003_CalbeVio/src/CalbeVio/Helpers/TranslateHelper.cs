@@ -19,10 +19,14 @@ namespace CalbeVio.Helpers
                 return TranslateHelper.GetTranslateByKey(Text);
             return ZenvotecTranslateHelper.GetTranslateByKey(Text);
         }
+
+        public static string GetValueFromKey(string key) => (string)new TranslateExtension { Text = key }.ProvideValue(null);
     }
 
     public static class TranslateHelper
     {      
+        public enum TraceAnalyticsPage { page_TECHREQUESTS }
+
         public static string GetTranslateByKey(string text)
         {          
             return SavedEntityInstance.CMSLabels?.FirstOrDefault(x => x.name.ToLower() == text.ToLower() && x.lang == SavedEntityInstance.LangCode)?.LabelValue ?? "***" + SavedEntityInstance.LangCode + " " + text + "***";

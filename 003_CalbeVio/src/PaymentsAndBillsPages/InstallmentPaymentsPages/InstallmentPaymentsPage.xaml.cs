@@ -8,8 +8,14 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.PaymentsAndBill
 {
     public partial class InstallmentPaymentsPage : BaseContentPage
     {
+        private StackLayout stackNothingBill, stackListBill, listBills, stackNumberInstallments, stackBonus, stackContinueButton;
+        private Label categoryLabel, installmentFreeLabel, installmentBonusLabel, installmentTypeLabel;
+        private IconSVG minusButton, plusButton;
+        private ContentView OverlayDigitalSignature;
+        private CustomFrame FramePopUpDigitalSignature;
+        private Button ContinuePopUpButton, continueButton;
+
         private void InitializeComponent() {
-            page = this;
 
             var topBar = new TopBar
             {
@@ -72,7 +78,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.PaymentsAndBill
 
             listBills = new StackLayout();
             listBills.SetBinding(BindableLayout.ItemsSourceProperty, "list");
-            BindableLayout.SetItemTemplate(listBills, new DataTemplate(new BillItemTemplate { root = this }.LoadDataTemplate));
+            BindableLayout.SetItemTemplate(listBills, CreateInstallmentItemTemplate());
 
             stackListBill = new StackLayout();
             stackListBill.Children.Add(selectBillLabel);

@@ -30,6 +30,11 @@ namespace CalbeVio.Controls
             returnType: typeof(CornerRadius),
             declaringType: typeof(DatePicker),
             defaultValue: null);
+        public int BorderRadius { get; set; }
+        public Color SoftGlowColor { get; set; }
+        public double BlurRadius { get; set; }
+        public bool HasGlow { get; set; }
+        public bool FadeView { get; set; }
     }
     #endregion
 }

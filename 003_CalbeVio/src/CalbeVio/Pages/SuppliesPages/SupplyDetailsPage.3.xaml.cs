@@ -1,4 +1,11 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
 using CalbeVio.Controls;
+using CalbeVio.Helpers;
+using CalbeVio.Models.FenrelioApiResponses;
+using CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages;
+using CalbeVio.ViewModels;
 using CalbeVio.Services;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
@@ -10,8 +17,27 @@ using Xamarin.CommunityToolkit.UI.Views;
 namespace CalbeVio.Pages {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SupplyDetailsPage : BaseContentPage {
-        public SupplyDetailsPage() {
+        SupplyDetailViewModel ViewModel;
+        List<Data0055> Bills;
+        ObservableCollection<Filter> listStatusFilters;
+        ObservableCollection<PeriodFilter> listPeriodFilters = new ObservableCollection<PeriodFilter>(new[] { "Ultimi 3 mesi", "Ultimi 6 mesi", "Ultimi 12 mesi", "Periodo" }.Select(t => new PeriodFilter { title = t }));
+
+        public SupplyDetailsPage(InfoPunto supply, string idFattura = null, string idFornitura = null, bool showBills = false) {
+            BindingContext = ViewModel = new SupplyDetailViewModel(supply);
             InitializeComponent();
+            Bills = ViewModel.ListFiltered.OrderByDescending(b => b.BUDAT).ToList();
+            ViewModel.ListFiltered = Bills.ToList();
+            listStatusFilters = new ObservableCollection<Filter>(SavedEntityInstance.CMSStatus.Where(s => s.StatusType.Contains("BILLING")).Select(s => new Filter { value = s.StatusCode, title = s.StatusValue }));
+            BindableLayout.SetItemTemplate(stackRadioButtonsFilters, new DataTemplate(CreateFilterOptionView));
+            BindableLayout.SetItemsSource(stackRadioButtonsFilters, listPeriodFilters);
+            BindableLayout.SetItemTemplate(stackStatusFilters, new DataTemplate(CreateFilterButtonView));
+            BindableLayout.SetItemsSource(stackStatusFilters, listStatusFilters);
+            signedLastElement();
+            BindableLayout.SetItemsSource(BillsList, ViewModel.ListFiltered);
+            ArePaymentsRegular();
+            setActiveSelfReading();
+            if (idFattura != null || showBills)
+                Bills_TAPPED(null, null);
         }
 
         private object GetStaticResource(string key) {
@@ -44,7 +70,7 @@ namespace CalbeVio.Pages {
 
         private View CreateFilterButtonView() {
             var filterButton = new ButtonFilter();
-            filterButton.SetValue(Layout.PaddingProperty, new Thickness(0, 0, 10, 10));
+            filterButton.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0, 0, 10, 10));
             filterButton.SetBinding(ButtonFilter.TitleTextProperty, "title");
             filterButton.SetBinding(ButtonFilter.isSelectedProperty, "isSelected", BindingMode.TwoWay);
 

@@ -8,14 +8,11 @@ using CalbeVio.Utility;
 using CalbeVio.Helpers;
 using static CalbeVio.ViewModels.SupplyDetailViewModel;
 using CalbeVio.Models.FenrelioApiResponses;
-using CalbeVio.Resources.Components;
 using CalbeVio.FenrelioApiService.Responses;
 using CalbeVio.Controls;
 using CalbeVio.Model;
 using CalbeVio.Pages.SuppliesPages.SupplyDetailOffersPages;
-using CardBuilder = CalbeVio.Controls.CardBuilder;
 using CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages;
-using CalbeVio.Controls.FilterByTypology;
 
 namespace CalbeVio.Pages
 {

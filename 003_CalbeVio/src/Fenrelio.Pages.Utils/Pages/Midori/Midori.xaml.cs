@@ -11,7 +11,6 @@ using CalbeVio.Utility;
 using CalbeVio.Helpers;
 using CalbeVio.Models;
 using CalbeVio.Services;
-using CalbeVio.Enums;
 using CalbeVio.Models.FenrelioApiResponses;
 
 namespace CalbeVio.Pages.Midori
@@ -36,6 +35,7 @@ namespace CalbeVio.Pages.Midori
                 HeaderGrid.Margin = new Thickness(20, 35, 20, 0);
                 PointsValue.Margin = new Thickness(0, 0, 0, 5);
             }
+            list.ItemTemplate = CreateWidgetItemTemplate();
             list.ItemsSource = new List<string>
             {
                 TranslateHelper.GetTranslateByKey("Lbl_Midori_Question_Card_1_Title"), 

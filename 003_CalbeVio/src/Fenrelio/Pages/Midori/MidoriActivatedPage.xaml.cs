@@ -1,9 +1,6 @@
-using CalbeVio.Api;
 using CalbeVio.Controls;
-using CalbeVio.Database;
 using CalbeVio.Helpers;
 using CalbeVio.Models;
-using CalbeVio.Pages.MembersAreaPages;
 using CalbeVio.Services;
 using CalbeVio.Utility;
 using CalbeVio.ViewModels;

@@ -9,7 +9,6 @@ using CalbeVio.Utility;
 
 namespace CalbeVio.Pages
 {
-    [XamlFilePath("Pages/ProfilePages/SettingsPages/SettingsPage.xaml")]
     public partial class SettingsPage : BaseContentPage
     {
         public SettingsPage()

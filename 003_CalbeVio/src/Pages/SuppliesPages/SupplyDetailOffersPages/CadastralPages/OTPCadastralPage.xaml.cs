@@ -5,18 +5,15 @@ using CalbeVio.Helpers;
 using CalbeVio.ViewModel;
 using CalbeVio.Models;
 
-using CalbeVio.Pages.SecurityPages;
 using CalbeVio.Pages;
 using CalbeVio.Models.FenrelioApiResponses;
 using System.Runtime.CompilerServices;
 using CalbeVio.Utility;
-using CalbeVio.Models.FenrelioApiMappings;
 using Microsoft.AppCenter.Crashes;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using CalbeVio.Pages.SuppliesPages;
 using CalbeVio.Services;
-using Sharpnado.Shadows;
 using SkiaSharp;
 using Newtonsoft.Json;
 using CalbeVio.Controls;

@@ -1,5 +1,4 @@
 using CarouselView.FormsPlugin.Abstractions;
-using CalbeVio.Pages.PaymentPages;
 using CalbeVio.ViewModel;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -7,22 +6,12 @@ using Xamarin.Forms.Xaml;
 
 namespace CalbeVio.Pages.SuppliesPages.SupplyDetailOffersPages.SelfReadingPages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HistoricalSelfReadingPage : BaseContentPage
     {
         private static readonly string[] ReadingValuePaths =
         {
             "meter", "corrector", "eaf1", "eaf2", "eaf3", "erfm", "erf1", "erf2", "erf3", "potf1", "potf2", "potf3"
         };
-
-        public HistoricalSelfReadingPage()
-        {
-            if (Device.Idiom == TargetIdiom.Tablet)
-            {
-                NavigationPage.SetHasNavigationBar(this, false);
-            }
-            InitializeComponent();
-        }
 
         internal DataTemplate SelfReadingTemplate => new DataTemplate(CreateReadingView);
 
@@ -87,15 +76,6 @@ namespace CalbeVio.Pages.SuppliesPages.SupplyDetailOffersPages.SelfReadingPages
                 return value;
             }
             return Application.Current.Resources[key];
-        }
-
-        protected override bool OnBackButtonPressed()
-        {
-            CustomNavigationPage cnp = ((CustomNavigationPage)Application.Current.MainPage);
-            NavigationPage np = cnp.FenrelioTabbedPage.CurrentPage as NavigationPage;
-
-            np.PopAsync();
-            return false;
         }
     }
 }

@@ -164,7 +164,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
                 HeightRequest = 18
             };
             iconExit.SetValue(IconSVG.ResourceIdProperty, "Exit.svg");
-            iconExit.SetValue(Layout.PaddingProperty, new Thickness(0));
+            iconExit.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
             TapGestureRecognizer exitTap = new TapGestureRecognizer();
             exitTap.Tapped += HideFilterPopup;
             iconExit.GestureRecognizers.Add(exitTap);

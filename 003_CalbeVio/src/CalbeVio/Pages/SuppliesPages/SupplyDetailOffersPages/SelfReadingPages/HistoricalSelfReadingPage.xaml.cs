@@ -1,14 +1,13 @@
 using System.Collections.Generic;
 using CalbeVio.Controls;
 using CalbeVio.Helpers;
-using CalbeVio.Models.Responses;
+using CalbeVio.Models;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace CalbeVio.Pages.SuppliesPages.SupplyDetailOffersPages.SelfReadingPages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HistoricalSelfReadingPage : BaseContentPage
     {
 		public HistoricalSelfReadingPage (List<SelfReading> allSelfReadings)
@@ -68,7 +67,7 @@ namespace CalbeVio.Pages.SuppliesPages.SupplyDetailOffersPages.SelfReadingPages
 
 			var readingsLayout = new StackLayout ();
 			readingsLayout.SetBinding (BindableLayout.ItemsSourceProperty, new Binding ("AllSelfReading"));
-			var itemTemplate = new DataTemplate (new SelfReadingItemTemplate { root = this }.LoadDataTemplate);
+			var itemTemplate = SelfReadingTemplate;
 			BindableLayout.SetItemTemplate (readingsLayout, itemTemplate);
 
 			frame.Content = readingsLayout;

@@ -311,7 +311,7 @@ namespace CalbeVio.Pages.SuppliesPages.SupplyDetailOffersPages.SelfReadingPages
                 HorizontalOptions = LayoutOptions.StartAndExpand,
                 VerticalOptions = LayoutOptions.CenterAndExpand
             };
-            icon.SetValue(Layout.PaddingProperty, new Thickness(0, 10));
+            icon.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0, 10));
             icon.SetValue(IconSVG.ResourceIdProperty, "Exit.svg");
             var tap = new TapGestureRecognizer();
             tap.Tapped += onTapped;

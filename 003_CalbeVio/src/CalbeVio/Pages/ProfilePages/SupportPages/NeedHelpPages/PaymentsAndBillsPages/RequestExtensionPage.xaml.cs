@@ -1,7 +1,5 @@
-using CalbeVio.ApiService;
 using CalbeVio.Helpers;
 using CalbeVio.Models.FenrelioApiResponses;
-using CalbeVio.Models.FenrelioLoginLogout;
 using CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.PaymentsAndBillsPages.RequestExtensionPages;
 using CalbeVio.FenrelioApiService;
 using CalbeVio.Utility;

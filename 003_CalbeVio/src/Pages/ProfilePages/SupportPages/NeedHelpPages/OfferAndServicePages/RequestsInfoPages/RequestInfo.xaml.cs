@@ -1,6 +1,4 @@
 using CalbeVio.Controls;
-using CalbeVio.Dependencies;
-using CalbeVio.Flyouts.Profile;
 using CalbeVio.Helpers;
 using CalbeVio.Model;
 using CalbeVio.Pages.ProfilePages.SettingsPages;

@@ -5,7 +5,6 @@ using System.Linq;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using CalbeVio.Controls;
-using CalbeVio.Global;
 using CalbeVio.Helpers;
 using CalbeVio.Model;
 using CalbeVio.FenrelioApiService;
@@ -208,6 +207,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.OfferAndService
             byte[] bytes = new byte[stream.Length];
             await stream.ReadAsync(bytes, 0, (int) stream.Length);
             base64Image = Convert.ToBase64String(bytes);
+            fileUploaded = new FileResult(file.Path);
 
             nameFileLabel.IsVisible = true;
             iconUploadDoc.ResourceId = "documentoOk.svg";
@@ -245,6 +245,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.OfferAndService
             byte[] bytes = new byte[stream.Length];
             await stream.ReadAsync(bytes, 0, (int) stream.Length);
             base64Image = Convert.ToBase64String(bytes);
+            fileUploaded = new FileResult(file.Path);
 
             nameFileLabel.IsVisible = true;
             uploadLabel.IsVisible = false;
@@ -269,6 +270,17 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.OfferAndService
         void ArgumentsPickerFocus(Object sender, System.EventArgs e)
         {
             pickerArguments.Focus();
+        }
+
+        async System.Threading.Tasks.Task<bool> RequestCameraAndGalleryPermissions()
+        {
+            var status = await Plugin.Permissions.CrossPermissions.Current.RequestPermissionAsync<Plugin.Permissions.CameraPermission>();
+            if (status != Plugin.Permissions.Abstractions.PermissionStatus.Granted && DeviceInfo.Platform == DevicePlatform.iOS)
+            {
+                status = DeviceInfo.Platform == DevicePlatform.iOS ? await Plugin.Permissions.CrossPermissions.Current.RequestPermissionAsync<Plugin.Permissions.PhotosPermission>() : Plugin.Permissions.Abstractions.PermissionStatus.Granted;
+            }
+
+            return status == Plugin.Permissions.Abstractions.PermissionStatus.Granted;
         }
     }
 }

@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using CalbeVio.Helpers;
 using CalbeVio.Models.FenrelioApiResponses;
 using CalbeVio.Pages.ProfilePages.SettingsPages;
-using CalbeVio.FenrelioApiService.Requests.ServiceRequest_ChangeSendingMode;
+using static CalbeVio.FenrelioApiService.Requests.ServiceRequest_ChangeSendingMode;
 using CalbeVio.Utility;
 using CalbeVio.ViewModels;
 using Xamarin.Forms;

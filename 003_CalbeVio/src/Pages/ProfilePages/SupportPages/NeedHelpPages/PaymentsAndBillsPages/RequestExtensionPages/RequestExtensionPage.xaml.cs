@@ -9,6 +9,12 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.PaymentsAndBill
 {
     public partial class RequestExtensionPage : BaseContentPage
     {
+        private StackLayout stackNothingBill, stackListBill, listBills, stackContinueButton, stackNumberInstallments;
+        private Label dateDLZ;
+        private ContentView OverlayDigitalSignature;
+        private CustomFrame FramePopUpDigitalSignature;
+        private Button ContinuePopUpButton, continueButton;
+
         private void InitializeComponent()
         {
             var topBar = new TopBar();
@@ -91,14 +97,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.PaymentsAndBill
             var contentGrid = new Grid();
             var rootGrid = new Grid();
 
-            var billTemplateLoader = new ts { root = this };
-            var billTemplate = new DataTemplate(billTemplateLoader.LoadDataTemplate);
-            billTemplateLoader.parentValues = new object[]
-            {
-                billTemplate, billsList, listBillStack, scrollContent, scrollView,
-                mainStack, pageStack, contentGrid, rootGrid, this
-            };
-            BindableLayout.SetItemTemplate(billsList, billTemplate);
+            BindableLayout.SetItemTemplate(billsList, CreateBillTemplate());
 
             listBillStack.Children.Add(selectBillsLabel);
             listBillStack.Children.Add(billsList);

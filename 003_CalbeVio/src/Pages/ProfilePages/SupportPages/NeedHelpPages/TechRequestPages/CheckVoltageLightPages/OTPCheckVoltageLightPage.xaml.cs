@@ -1,6 +1,5 @@
 using System;
 using CalbeVio.Controls;
-using CalbeVio.Controls.Icons;
 using CalbeVio.Helpers;
 using CalbeVio.Models;
 using CalbeVio.Models.FenrelioApiResponses;

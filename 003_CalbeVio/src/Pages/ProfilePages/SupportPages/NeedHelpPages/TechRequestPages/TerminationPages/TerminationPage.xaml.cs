@@ -8,7 +8,6 @@ using CalbeVio.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xamarin.Forms.Xaml.Internals;
 
 namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.TechRequestPages
 {

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using CalbeVio.Helpers;
 using CalbeVio.Models;
-using CalbeVio.Pages.MessagePages;
 using CalbeVio.Pages.SuppliesPages.SupplyDetailOffersPages;
 using CalbeVio.Services;
 using CalbeVio.Utility;

@@ -8,10 +8,12 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.PaymentsAndBill
     [XamlFilePath("Pages/ProfilePages/SupportPages/NeedHelpPages/PaymentsAndBillsPages/InstallmentPaymentsPages/InstallmentPaymentsPage.xaml")]
     public partial class InstallmentPaymentsPage : BaseContentPage
     {
+#if false
         public InstallmentPaymentsPage()
         {
             InitializeComponent ();
         }
+#endif
 
         private DataTemplate CreateInstallmentItemTemplate()
         {
@@ -142,9 +144,11 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.PaymentsAndBill
             return Application.Current.Resources[key];
         }
 
+#if false
         private static string Translate(string key)
         {
             return (string)new TranslateExtension { Text = key }.ProvideValue(null);
         }
+#endif
     }
 }

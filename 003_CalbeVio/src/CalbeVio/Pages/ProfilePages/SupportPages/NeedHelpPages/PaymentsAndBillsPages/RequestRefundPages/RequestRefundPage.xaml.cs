@@ -1,8 +1,6 @@
 using DaldeTor;
 using CalbeVio.Controls;
 using CalbeVio.Helpers;
-using CalbeVio.Model;
-using CalbeVio.Pages.ServicePages;
 using CalbeVio.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.PancakeView;
@@ -12,6 +10,11 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.PaymentsAndBill
 {
     public partial class RequestRefundPage : BaseContentPage
     {
+        private StackLayout listBills, stackListBill, stackNothingBill, stackContinueButton;
+        private ContentView OverlayDigitalSignature;
+        private CustomFrame FramePopUpDigitalSignature;
+        private Button ContinuePopUpButton, continueButton;
+
         private void InitializeComponent()
         {
             var topBar = new TopBar();
@@ -68,8 +71,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.PaymentsAndBill
 
             listBills = new StackLayout();
             listBills.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("list"));
-            var billItemTemplate = new BillItemTemplate { root = this };
-            BindableLayout.SetItemTemplate(listBills, new DataTemplate(billItemTemplate.LoadDataTemplate));
+            BindableLayout.SetItemTemplate(listBills, CreateBillTemplate());
 
             stackListBill = new StackLayout();
             stackListBill.Children.Add(selectBillsLabel);

@@ -9,7 +9,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Collections.Generic;
 using System.Linq;
-using CalbeVio.Custom;
 using CalbeVio.Utility;
 
 namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.TechRequestPages

@@ -2,19 +2,14 @@ using System;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
-using CalbeVio.Assets;
 using CalbeVio.Controls;
 using CalbeVio.Helpers;
-using CalbeVio.Models.Request.RequestsInfo;
-using CalbeVio.Models.Response.RequestsInfo;
-using CalbeVio.ServicesRest;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.OfferAndServicePages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RequestInfo : BaseContentPage
     {
         private CustomPicker pickerAddresses;
@@ -27,6 +22,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.OfferAndService
         private CustomFrame FramePopUpDigitalSignature;
         private Button ContinuePopUpButton;
 
+#if false
         public RequestInfo()
         {
             try
@@ -68,6 +64,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.OfferAndService
             }
         }
 
+#endif
         private void InitializeComponent()
         {
             var topBar = new TopBar();
@@ -250,7 +247,6 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.OfferAndService
                 BackgroundColor = GetResource<Color>("White"),
                 HeightRequest = 140
             };
-            MessageEditorView.PropertyChanged += EnableSendButton;
             MessageEditorView.TextColor = GetResource<Color>("Purple");
 
             messageFrame.Content = MessageEditorView;
@@ -262,9 +258,10 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.OfferAndService
             {
                 Text = TranslateText("Lbl_Profilo_Support_NeedHelp_OfferAndService_RequestInfo_SendButton"),
                 Style = GetResource<Style>("GrayButton"),
-                IsEnabled = true
+                IsEnabled = false
             };
             sendButton.Clicked += sendButton_Tapped;
+            MessageEditorView.PropertyChanged += EnableSendButton;
             sendButton.VerticalOptions = LayoutOptions.EndAndExpand;
             contentStack.Children.Add(sendButton);
 
@@ -378,6 +375,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.OfferAndService
             return (T)Xamarin.Forms.Application.Current.Resources[key];
         }
 
+#if false
         public bool sendChecked = false;
         protected override bool OnBackButtonPressed()
         {
@@ -527,5 +525,6 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.OfferAndService
             DismissLoading();
             return process;
         }
+#endif
     }
 }

@@ -1,9 +1,7 @@
 using System;
 using System.Threading.Tasks;
-using CalbeVio.Models.FenrelioAPIModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using CalbeVio.Cellule;
 using CalbeVio.Helpers;
 using CalbeVio.Models;
 using CalbeVio.Models.FenrelioApiResponses;

@@ -12,6 +12,11 @@ namespace CalbeVio.Pages.SuppliesPages.SupplyDetailOffersPages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SentRequestOfferPage : BaseContentPage
     {
+        public static class CallFrom
+        {
+            public const int OTPChangeUseGas = 3;
+        }
+
         int counterPage;
         BaseViewModel ViewModel = new BaseViewModel();
         public SentRequestOfferPage(int CounterPage)

@@ -5,8 +5,6 @@ using CalbeVio.Pages.SuppliesPages.SupplyDetailOffersPages;
 using CalbeVio.FenrelioApiService;
 using CalbeVio.FenrelioApiService.Requests;
 using CalbeVio.FenrelioApiService.Responses;
-using CalbeVio.FenrelioApiService.Responses.ValidatePaymentAccount;
-using CalbeVio.SQLite.Services;
 using CalbeVio.Utility;
 using CalbeVio.ViewModels;
 using System;
@@ -26,7 +24,7 @@ namespace CalbeVio.Pages.ProfilePages.SettingsPages
         int attempts = 3;
         private RequestJson0520 requestJSONProofPayment;
         private ServiceRequest_UploadDocument requestUploadDocument;
-        private string[] descriptionMess = TranslateHelper.GetTranslateByKey(idKey: "Lbl_Offer_OfferOTPPage_PopUpOTPError_Description").Split('@');
+        private string[] descriptionMess = TranslateHelper.GetTranslateByKey("Lbl_Offer_OfferOTPPage_PopUpOTPError_Description").Split('@');
 
         public OTPProofPaymentsPage(ServiceRequest_UploadDocument RequestUploadDocument, RequestJson0520 RequestJSONProofPayment)
         {
@@ -37,7 +35,7 @@ namespace CalbeVio.Pages.ProfilePages.SettingsPages
             InitializeComponent();
             this.settingUI();
             sendOTPAsync();
-            Utilities.TraceAnalyticsPage(id: "page_OTPPROOFPAYMENTS", trackProperties: null);
+            Utilities.TraceAnalyticsPage("page_OTPPROOFPAYMENTS", null);
         }
 
         private void settingUI()
@@ -49,7 +47,7 @@ namespace CalbeVio.Pages.ProfilePages.SettingsPages
             var sustitution = initial + "*****" + final;
             descriptionLabel.Text = TranslateHelper.GetTranslateByKey("Lbl_Profile_Settings_ChangeUsernameOTP_DescriptionSentSMS") + " " + sustitution;
 
-            popUpSentMessDescriptionLabel.Text = TranslateHelper.GetTranslateByKey(idKey: "Lbl_Offer_OfferOTPPage_PopUpSentMess_Description") + " " + sustitution;
+            popUpSentMessDescriptionLabel.Text = TranslateHelper.GetTranslateByKey("Lbl_Offer_OfferOTPPage_PopUpSentMess_Description") + " " + sustitution;
 
             popUpOTPErrorDescription.Text = descriptionMess[0] + attempts.ToString() + descriptionMess[1];
         }
@@ -127,8 +125,8 @@ namespace CalbeVio.Pages.ProfilePages.SettingsPages
                 }
                 else
                 {
-                    popUpOTPErrorDescription.Text = TranslateHelper.GetTranslateByKey(idKey: "Lbl_Offer_OfferOTPPage_PopUpSentMess_Description2");
-                    popUpOTPErrorTitle.Text = TranslateHelper.GetTranslateByKey(idKey: "Lbl_Offer_OfferOTPPage_PopUpSentMess_Title2");
+                    popUpOTPErrorDescription.Text = TranslateHelper.GetTranslateByKey("Lbl_Offer_OfferOTPPage_PopUpSentMess_Description2");
+                    popUpOTPErrorTitle.Text = TranslateHelper.GetTranslateByKey("Lbl_Offer_OfferOTPPage_PopUpSentMess_Title2");
                 }
 
                 ShowPopUpOTPError();

@@ -111,6 +111,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.PaymentsAndBill
             var bytes = new byte[stream.Length];
             await stream.ReadAsync(bytes, 0, (int)stream.Length);
             base64Image = System.Convert.ToBase64String(bytes);
+            fileUploaded = new FileResult(file.Path);
             nameFileLabel.IsVisible = true;
             iconUploadDoc.ResourceId = "documentoOk.svg";
             uploadLabel.IsVisible = false;
@@ -153,6 +154,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.PaymentsAndBill
             var bytes = new byte[stream.Length];
             await stream.ReadAsync(bytes, 0, (int)stream.Length);
             base64Image = System.Convert.ToBase64String(bytes);
+            fileUploaded = new FileResult(file.Path);
 
             nameFileLabel.IsVisible = true;
             iconUploadDoc.ResourceId = "documentoOk.svg";

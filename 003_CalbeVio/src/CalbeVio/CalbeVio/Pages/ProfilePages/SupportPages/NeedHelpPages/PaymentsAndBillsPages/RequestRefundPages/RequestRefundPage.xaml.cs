@@ -1,8 +1,4 @@
-using CalbeVio.Credentials;
 using CalbeVio.Helpers;
-using CalbeVio.Model;
-using CalbeVio.Service;
-using CalbeVio.Utilities;
 using CalbeVio.ViewModel;
 using System;
 using System.Linq;
@@ -16,6 +12,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.PaymentsAndBill
     /// </summary>
     public partial class RequestRefundPage : BaseContentPage
     {
+#if false
         #region Properties
         public int ModalNumber
         {
@@ -39,6 +36,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.PaymentsAndBill
             BindingContext = requestRefundViewModel; 
         }
         #endregion     
+#endif
 
         #region Templates
         /// <summary>
@@ -255,6 +253,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.PaymentsAndBill
         }
         #endregion
 
+#if false
         #region Events
         protected override void OnBindingContextChanged()
         {
@@ -428,5 +427,6 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.PaymentsAndBill
         }
       
         #endregion     
+#endif
     }
 }

@@ -6,7 +6,6 @@ using CalbeVio.Models.FenrelioApiResponses;
 using CalbeVio.FenrelioApiService;
 using CalbeVio.FenrelioApiService.Responses;
 using CalbeVio.Pages.SuppliesPages.SupplyDetailOffersPages;
-using CalbeVio.Styles.SVGPackage;
 using CalbeVio.Utility;
 using CalbeVio.ViewModels;
 using Xamarin.Forms;

@@ -2,7 +2,7 @@ using System;
 using CalbeVio.Controls;
 using CalbeVio.Models.FenrelioApiResponses;
 using CalbeVio.Pages.SuppliesPages.SupplyDetailOffersPages;
-using CalbeVio.FenrelioApiService.Requests.ServiceRequest_ChangeSendingMode;
+using static CalbeVio.FenrelioApiService.Requests.ServiceRequest_ChangeSendingMode;
 using CalbeVio.FenrelioApiService.Responses;
 using CalbeVio.ViewModels;
 using Xamarin.Forms;

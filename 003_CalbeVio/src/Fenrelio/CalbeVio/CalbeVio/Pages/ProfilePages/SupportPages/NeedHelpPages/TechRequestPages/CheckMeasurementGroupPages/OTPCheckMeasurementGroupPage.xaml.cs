@@ -1,7 +1,6 @@
 using System;
 using CalbeVio.Helpers;
 using CalbeVio.Models.FenrelioApiResponses;
-using CalbeVio.Models.Responses;
 using CalbeVio.FenrelioApiService;
 using CalbeVio.FenrelioApiService.Responses;
 using CalbeVio.ViewModels;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.ObjectModel;
-using CalbeVio.ApplicationInsightsService;
 using CalbeVio.Controls;
 using CalbeVio.Helpers;
 using CalbeVio.Models.FenrelioApiResponses;
@@ -11,7 +10,6 @@ using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static CalbeVio.Utility.Constants;
 
 namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.PaymentsAndBillsPages
 {

@@ -8,7 +8,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using CalbeVio.Helpers;
 using System.Collections.ObjectModel;
-using CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.PaymentsAndBillsPages.RequestRefundPages;
 using CalbeVio.Pages.ProfilePages.SettingsPages;
 using CalbeVio.Utility;
 

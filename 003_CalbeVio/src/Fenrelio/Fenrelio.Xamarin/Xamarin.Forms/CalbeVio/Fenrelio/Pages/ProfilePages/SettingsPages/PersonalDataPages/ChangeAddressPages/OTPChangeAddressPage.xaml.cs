@@ -1,8 +1,6 @@
-using CalbeVio.Components.Chile;
 using CalbeVio.Helpers;
 using CalbeVio.Models;
 using CalbeVio.Models.FenrelioApiResponses;
-using CalbeVio.Pages.HomePages;
 using CalbeVio.Utility;
 using CalbeVio.ViewModels;
 using System;

@@ -1,11 +1,9 @@
 using System;
 using System.Threading.Tasks;
 using CalbeVio.Controls;
-using CalbeVio.CustomElements;
 using CalbeVio.Helpers;
 using CalbeVio.Models.FenrelioApiResponses;
 using CalbeVio.Models;
-using CalbeVio.Pages.ProfilePages.PaymentsAndBillsPages;
 using CalbeVio.Pages.SuppliesPages.SupplyDetailOffersPages;
 using CalbeVio.FenrelioApiService;
 using CalbeVio.FenrelioApiService.Responses;

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace CalbeVio.Effects
+{
+    public class ButtonTouchEffect : RoutingEffect
+    {
+        public ButtonTouchEffect() : base("CalbeVio.ButtonTouchEffect")
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CalbeVio.Helpers
+{
+    public interface IAppSettingsHelper
+    {
+        void OpenAppSettings();
+    }
+}
