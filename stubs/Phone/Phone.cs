@@ -197,6 +197,7 @@ namespace Stubs.Phone
             }
             else
             {
+                if (picking != null) throw new ArgumentException($"a {picking} picker is open: answer it with 'file PATH' ('file' alone cancels)");
                 var accepted = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
                 ui.Post(_ =>
                 {

@@ -1,6 +1,7 @@
 // Stand-in for the Android device: `dotnet run --project stubs/Phone [--offline]` starts the app, prints the screen, reads commands.
 using System;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading.Tasks;
 
@@ -12,6 +13,8 @@ namespace Stubs.Phone
         {
             Console.OutputEncoding = Encoding.UTF8;
             using var phone = await Phone.StartAsync(args.Contains("--offline"), output: Console.Out);
+            using var term = PosixSignalRegistration.Create(PosixSignal.SIGTERM, c => Environment.Exit(143));
+            using var interrupt = PosixSignalRegistration.Create(PosixSignal.SIGINT, c => Environment.Exit(130));
             Console.WriteLine(phone.Screen());
             Console.WriteLine(Phone.Usage);
             string line;

@@ -285,12 +285,12 @@ namespace CalbeVio.FenrelioApiService
             return await Post<CheckResetPasswordResponse>(requestUri, checkResetPwdRequest.ToJsonContent()).ConfigureAwait(false);
         }
 
-        public async Task<FenrelioApiBaseResponse<ResetPasswordWithUsernameResponse>> resetPassword(UserResetPasswordData resetPwdRequest)
+        public async Task<FenrelioApiBaseResponse<ResetPasswordResponse>> resetPassword(UserResetPasswordData resetPwdRequest)
         {
             var requestUri = new Uri(string.Format(RestUrl, "middleware/api/publicArea/resetPassword"));
             SetHeader(useLoginToken: true);
             resetPwdRequest.ToJsonContent();
-            return await Put<ResetPasswordWithUsernameResponse>(requestUri, resetPwdRequest.ToJsonContent()).ConfigureAwait(false);
+            return await Put<ResetPasswordResponse>(requestUri, resetPwdRequest.ToJsonContent()).ConfigureAwait(false);
         }
 
         public async Task<FenrelioApiBaseResponse<ActiveDeactiveOfferResponse>>activeDeactiveOffer(ServiceRequest_ActiveDeactiveOfferRequest resetPwdRequest)

@@ -25,7 +25,7 @@ namespace CalbeVio.FenrelioApiService
         Task<FenrelioApiBaseResponse<InfoPrivacyFlagResponse>> sendInfoPrivacyFlagMidori(ServiceRequest_InfoPrivacyFlagMidori sendInfoPrivacyFlagRequest);
         Task<FenrelioApiBaseResponse<RecoveryUsernameResponse>> sendEmailRecoveryUsername(ServiceRequest_RecoveryUsername recoveryUsernameRequest);
         Task<FenrelioApiBaseResponse<CheckResetPasswordResponse>> sendCheckResetPassword(ServiceRequest_CheckResetPassword checkResetPwdRequest);
-        Task<FenrelioApiBaseResponse<ResetPasswordWithUsernameResponse>> resetPassword(UserResetPasswordData resetPwdRequest);
+        Task<FenrelioApiBaseResponse<ResetPasswordResponse>> resetPassword(UserResetPasswordData resetPwdRequest);
         Task<FenrelioApiBaseResponse<ActiveDeactiveOfferResponse>> activeDeactiveOffer(ServiceRequest_ActiveDeactiveOfferRequest resetPwdRequest);
         Task<FenrelioApiBaseResponse<GetTokenForDownloadDocumentResponse>> getTokenForDownloadDocument(string idDocument);
         Task<FenrelioApiBaseResponse<GetTokenForDownloadDocumentResponse>> getTokenForDownloadDocumentV2(string idDocument);

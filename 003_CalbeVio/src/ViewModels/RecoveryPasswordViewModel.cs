@@ -1,20 +1,20 @@
 using System.Collections.Generic;
 using System.Linq;
-using CalbeVio.FenrelioApiService.Responses;
+using CalbeVio.FenrelioApiService.Requests;
 using CalbeVio.ViewModel;
 
 namespace CalbeVio.ViewModels
 {
     public class RecoveryPasswordViewModel : BaseViewModel
     {
-        readonly List<UserResetPassword> users;
+        readonly List<ServiceRequest_ResetPassword> users;
 
-        public RecoveryPasswordViewModel(List<UserResetPassword> users)
+        public RecoveryPasswordViewModel(List<ServiceRequest_ResetPassword> users)
         {
             this.users = users;
         }
 
-        public UserResetPassword CheckUsername(string text)
+        public ServiceRequest_ResetPassword CheckUsername(string text)
         {
             return users?.FirstOrDefault(u => u.username == text || u.accountId == text);
         }

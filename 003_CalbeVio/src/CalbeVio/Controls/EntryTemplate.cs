@@ -27,6 +27,7 @@ namespace CalbeVio.Controls
         public static readonly BindableProperty ParentEmailChangePageProperty = BindableProperty.Create(nameof(ParentEmailChangePage), typeof(EmailChangePage), typeof(EntryTemplate));
         public static readonly BindableProperty ParentChangeNumberPhonePageProperty = BindableProperty.Create(nameof(ParentChangeNumberPhonePage), typeof(ChangeNumberPhonePage), typeof(EntryTemplate));
         public static readonly BindableProperty ParentChangeSendingDataPageProperty = BindableProperty.Create(nameof(ParentChangeSendingDataPage), typeof(ChangeSendingDataPage), typeof(EntryTemplate));
+        public static readonly BindableProperty ParentNewPasswordPageProperty = BindableProperty.Create(nameof(ParentNewPasswordPage), typeof(NewPasswordPage), typeof(EntryTemplate));
         public static readonly BindableProperty ParentGasModificationQuotePageProperty = BindableProperty.Create(nameof(ParentGasModificationQuotePage), typeof(GasModificationQuotePage), typeof(EntryTemplate));
 
         readonly Entry entry = new Entry();
@@ -45,6 +46,7 @@ namespace CalbeVio.Controls
             entry.TextChanged += (s, e) => ParentChangeNumberPhonePage?.EnableSaveButton(this, e);
             entry.TextChanged += (s, e) => ParentChangeSendingDataPage?.EnableSaveButton(this, e);
             entry.TextChanged += (s, e) => ParentGasModificationQuotePage?.EnableSendButton(this, e);
+            entry.TextChanged += (s, e) => ParentNewPasswordPage?.EnableConfirmPasswordButton(this, e);
             Children.Add(new StackLayout { Orientation = StackOrientation.Horizontal, Children = { entry, icon } });
             Children.Add(messageLabel);
         }
@@ -61,6 +63,7 @@ namespace CalbeVio.Controls
         public ChangeNumberPhonePage ParentChangeNumberPhonePage { get => (ChangeNumberPhonePage)GetValue(ParentChangeNumberPhonePageProperty); set => SetValue(ParentChangeNumberPhonePageProperty, value); }
         public ChangeSendingDataPage ParentChangeSendingDataPage { get => (ChangeSendingDataPage)GetValue(ParentChangeSendingDataPageProperty); set => SetValue(ParentChangeSendingDataPageProperty, value); }
         public GasModificationQuotePage ParentGasModificationQuotePage { get => (GasModificationQuotePage)GetValue(ParentGasModificationQuotePageProperty); set => SetValue(ParentGasModificationQuotePageProperty, value); }
+        public NewPasswordPage ParentNewPasswordPage { get => (NewPasswordPage)GetValue(ParentNewPasswordPageProperty); set => SetValue(ParentNewPasswordPageProperty, value); }
 
         public string Text { get => entry.Text; set => entry.Text = value; }
         public string LabelDescriptor { get; set; }

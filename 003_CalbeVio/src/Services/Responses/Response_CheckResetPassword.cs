@@ -1,11 +1,12 @@
 using System.Collections.Generic;
 using CalbeVio.Model;
+using CalbeVio.FenrelioApiService.Requests;
 
 namespace CalbeVio.FenrelioApiService.Responses
 {
     public class UserResetPasswordData : BaseBindingModel
     {
-        public UserResetPassword data { get; set; }
+        public ServiceRequest_ResetPassword data { get; set; }
 
     }
     public class CheckResetPasswordResponse
@@ -14,7 +15,7 @@ namespace CalbeVio.FenrelioApiService.Responses
         public string result { get; set; }
         public int code { get; set; }
         public string description { get; set; }
-        public List<UserResetPassword> users { get; set; }
+        public List<ServiceRequest_ResetPassword> users { get; set; }
 
     }
 }

@@ -818,7 +818,7 @@ namespace CalbeVio.ViewModel
             return response;
         }
       
-        public async Task<ResetPasswordWithUsernameResponse> resetPassword(UserResetPassword user)
+        public async Task<ResetPasswordResponse> resetPassword(ServiceRequest_ResetPassword user)
         {
             UserResetPasswordData userResetPasswordData = new UserResetPasswordData();
             userResetPasswordData.data = user;           

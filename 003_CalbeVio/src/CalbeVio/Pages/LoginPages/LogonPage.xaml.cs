@@ -69,6 +69,7 @@ namespace CalbeVio.Pages
                 SavedEntityInstance.Fenrelio_AccountId = apiResult.data.responseJson[0]?.accountId;
                 SavedEntityInstance.Fenrelio_APICompany = apiResult.data.responseJson[0]?.company;
                 SavedEntityInstance.FenrelioAPIResponse.loginMFAResponse = apiResult;
+                SavedEntityInstance.FenrelioAPIResponse.loginResponse = new FenrelioApiLoginResponse { data = new Data { responseJson = new System.Collections.Generic.List<ResponseJson> { new ResponseJson { accountId = SavedEntityInstance.Fenrelio_AccountId, company = SavedEntityInstance.Fenrelio_APICompany } } } };
                 ViewModel.removeLoader();
                 await Navigation.PushAsync(new CheckOtpPage(username, password, apiResult.data.responseJson[0]?.phone));
             }

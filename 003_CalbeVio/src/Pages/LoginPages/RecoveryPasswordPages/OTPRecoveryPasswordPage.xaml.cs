@@ -1,6 +1,6 @@
 using System;
 using CalbeVio.Models;
-using CalbeVio.FenrelioApiService.Responses;
+using CalbeVio.FenrelioApiService.Requests;
 using CalbeVio.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -18,7 +18,7 @@ namespace CalbeVio.Pages.LoginPages.RecoveryPasswordPages
 
         string email;
         string username;
-        private UserResetPassword _User { get; set; }
+        private ServiceRequest_ResetPassword _User { get; set; }
         private RecoveryPasswordViewModel ViewModel = new RecoveryPasswordViewModel(null);
 
         string operatioID = "";
@@ -26,7 +26,7 @@ namespace CalbeVio.Pages.LoginPages.RecoveryPasswordPages
 
         String[] descriptionMess = TranslateHelper.GetTranslateByKey("Lbl_Offer_OfferOTPPage_PopUpOTPError_Description").Split('@');
 
-        public OTPRecoveryPasswordPage(string Email = null, string NumberPhone = null, string UserName = null, UserResetPassword User = null)
+        public OTPRecoveryPasswordPage(string Email = null, string NumberPhone = null, string UserName = null, ServiceRequest_ResetPassword User = null)
         {
             _User = User;
             

@@ -1,6 +1,6 @@
 using CalbeVio.Helpers;
 using CalbeVio.ViewModels;
-using CalbeVio.FenrelioApiService.Responses;
+using CalbeVio.FenrelioApiService.Requests;
 using System;
 using System.Collections.Generic;
 using CalbeVio.Controls;
@@ -13,9 +13,9 @@ namespace CalbeVio.Pages.LoginPages.RecoveryPasswordPages
     public partial class RecoveryPasswordWithUsernamePage : BaseContentPage
     {
         private RecoveryPasswordViewModel ViewModel { get; }
-        private List<UserResetPassword> _Users{get;set;}
-        private UserResetPassword _User { get; set; }
-        public RecoveryPasswordWithUsernamePage(List<UserResetPassword> Users)
+        private List<ServiceRequest_ResetPassword> _Users{get;set;}
+        private ServiceRequest_ResetPassword _User { get; set; }
+        public RecoveryPasswordWithUsernamePage(List<ServiceRequest_ResetPassword> Users)
         {
             _Users = Users;
             this.ViewModel = new RecoveryPasswordViewModel(Users);
@@ -71,7 +71,7 @@ namespace CalbeVio.Pages.LoginPages.RecoveryPasswordPages
 
         async void GetUsernameButton_Clicked(object sender, EventArgs e)
         {
-            UserResetPassword response = this.ViewModel.CheckUsername(CustomerCodeText.GetEntryText());
+            ServiceRequest_ResetPassword response = this.ViewModel.CheckUsername(CustomerCodeText.GetEntryText());
             _User = response;
             if (response != null)
             {
