@@ -5,9 +5,10 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
+using CalbeVio;
+using CalbeVio.Pages;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Stubs.Server;
@@ -78,11 +79,11 @@ namespace Stubs.Phone
         public const string PushToken = "phone-push-token";
         public const string Usage = "commands: tap N | type N text | pick N item | back | answer BUTTON | file PATH | push JSON | link URI | quit";
         static readonly string[] Extras = { "p_id", "title", "body", "action_command", "action_type", "type", "owner_id", "house_id", "id_dispositivo", "device", "dato", "stato", "num_giorni", "percentuale", "fasce_giornata", "nr_punti_efficienza", "elettrodomestico", "percentuale_elettrodomestico", "attivita", "percentuale_attivita", "titolo_consiglio", "text_consiglio", "tipo_consilgio", "is_alerts", "type_cliente", "contatore", "url_plot" };
-        const BindingFlags Call = BindingFlags.Public | BindingFlags.Instance | BindingFlags.InvokeMethod | BindingFlags.DoNotWrapExceptions;
-        static readonly Assembly AppAssembly = Assembly.Load("CalbeVio");
         static int Ms(string name, int value) => int.TryParse(Environment.GetEnvironmentVariable(name), out var v) ? v : value;
         public static int QuietMs = Ms("CALBEVIO_QUIET_MS", 300), CapMs = Ms("CALBEVIO_IDLE_CAP_MS", 30000);
 
+        // The app keeps the first address it reads in static fields: each new server of this process takes the same one.
+        static string serverUrl = "http://127.0.0.1:0";
         readonly UiThread ui;
         readonly List<string> events = new List<string>();
         readonly HashSet<Dialog> stale = new HashSet<Dialog>(Dialogs.Open);
@@ -98,7 +99,7 @@ namespace Stubs.Phone
         }
 
         public StandInServer Server { get; private set; }
-        public Application App { get; private set; }
+        public App App { get; private set; }
         public TextWriter Output { get; set; }
         public IReadOnlyList<string> Events { get { lock (events) return events.ToList(); } }
         public IReadOnlyList<Dialog> OpenDialogs => Dialogs.Open.Where(d => !stale.Contains(d)).ToList();
@@ -111,7 +112,8 @@ namespace Stubs.Phone
             var phone = new Phone(output);
             if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("CALBEVIO_SERVER")))
             {
-                phone.Server = await StandInServer.StartAsync("http://127.0.0.1:0");
+                phone.Server = await StandInServer.StartAsync(serverUrl);
+                serverUrl = phone.Server.BaseAddress;
                 Environment.SetEnvironmentVariable("CALBEVIO_SERVER", phone.Server.BaseAddress);
             }
             offline |= Environment.GetEnvironmentVariable("CALBEVIO_OFFLINE") == "1";
@@ -127,8 +129,9 @@ namespace Stubs.Phone
             DeviceHost.Pick = Pick;
             Device.MainContext = ui;
             Device.OpenUriAction = uri => Event("[device] OpenUri: " + uri);
-            App = (Application)Activator.CreateInstance(AppAssembly.GetType("CalbeVio.App", true), Call, null, null, null);
-            Invoke(App, "SavePushToken", PushToken);
+            DependencyService.Register<CalbeVio.Helpers.IAppSettingsHelper, AppSettings>();
+            App = new App();
+            App.SavePushToken(PushToken);
             if (push != null) Notify(push);
             if (link != null) App.SendOnAppLinkRequestReceived(link);
             App.SendStart();
@@ -139,17 +142,19 @@ namespace Stubs.Phone
         {
             var extras = JObject.Parse(json);
             var values = Extras.ToDictionary(k => k, k => (string)extras[k]);
-            Invoke(Application.Current, "NewNotification", JsonConvert.SerializeObject(values));
+            (Application.Current as App).NewNotification(JsonConvert.SerializeObject(values));
         }
 
         void Back()
         {
-            var page = Application.Current.MainPage.Navigation.NavigationStack.LastOrDefault();
-            if (AppAssembly.GetType("CalbeVio.Pages.BaseContentPage", true).IsInstanceOfType(page)) Invoke(page, "backButton", null, null);
+            BaseContentPage page = Application.Current.MainPage.Navigation.NavigationStack.LastOrDefault() as BaseContentPage;
+            page?.backButton(null, null);
         }
 
-        // The app's own members, by name: the Phone builds whether or not the app's start files are in the build.
-        static void Invoke(object target, string method, params object[] args) => target.GetType().InvokeMember(method, Call, null, target, args);
+        sealed class AppSettings : CalbeVio.Helpers.IAppSettingsHelper
+        {
+            public void OpenAppSettings() => DeviceHost.Act("AppSettings: the app's settings opened");
+        }
 
         string Pick(string kind)
         {
@@ -240,6 +245,7 @@ namespace Stubs.Phone
                     var t = Numbered(w[0]);
                     if (!(t.Element is InputView input)) throw new ArgumentException($"{t.Number} is not an entry");
                     var text = w.Length > 1 ? w[1] : "";
+                    if (text.Length > input.MaxLength) text = text.Substring(0, input.MaxLength);
                     return () => { input.Focus(); input.Text = text; input.Unfocus(); };
                 }
                 case "pick":

@@ -82,6 +82,7 @@ namespace Stubs.Server
                 }
                 return J(Env(svc, (string)b["flowCode"], new[] { Ko("Service " + svc + " not available") }));
             });
+            MapOffers(pub);
             app.MapPost("/configuration/getAlertDisservizi", () => J(new { data = new { general = Store.Maintenance ? "true" : "false", private_area = "false" } }));
 
             var pri = app.MapGroup("/middleware/api/privateArea");
@@ -89,6 +90,9 @@ namespace Stubs.Server
                 Bearer(ctx.HttpContext.Request) is string t && !(Store.Tokens.TryGetValue(t, out var a) && Store.ByAccount(a) != null)
                     ? J(new { message = "Unauthorized" }, 401) : await next(ctx));
             MapReadings(pri);
+            MapSupport(pri);
+            MapProfile(pri);
+            MapLoyalty(pri);
             pri.MapPost("/sendOTP", SendOtp);
             pri.MapPost("/verifyOTP", VerifyOtp);
             pri.MapPost("/mulesoftRequest", async (HttpRequest r) =>
@@ -102,6 +106,15 @@ namespace Stubs.Server
                 {
                     case "0060": return J(Env(svc, "WEB", new[] { P0060(u, (string)rq["infoType"]) }));
                     case "0410": return J(Env(svc, "WEB", new[] { Reading(u, rq) }));
+                    case "0450" when (string)rq["process"] is "AddVas" or "RemoveVas" or "AddPromo": return J(Env(svc, "WEB", new[] { P0450Offer(u, rq) }));
+                    case "0451": return J(Env(svc, "WEB", P0451(u, rq)));
+                    case "0450" when (string)rq["process"] == "Credit": return J(Env(svc, "WEB", new[] { P0450Credit(u, rq) }));
+                    case "0430": return J(Env(svc, "WEB", new[] { P0430(u, rq) }));
+                    case "0520": return J(Env(svc, "WEB", new[] { P0520(u, rq) }));
+                    case "0061": return J(Env(svc, "WEB", u.Cases));
+                    case "0201": return J(Env(svc, "WEB", new[] { P0201(u, rq) }));
+                    case "0450": return J(Env(svc, "WEB", new[] { P0450Tech(u, rq) }));
+                    case "0525": return J(Env(svc, "WEB", new[] { P0525(u, rq) }));
                 }
                 return J(Env(svc, (string)b["flowCode"], new[] { Ko("Service " + svc + " not available") }));
             });
@@ -127,7 +140,9 @@ namespace Stubs.Server
                 string B(object o) => Base64UrlTextEncoder.Encode(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(o)));
                 var now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
                 var h = B(new { alg = "HS256", typ = "JWT" }) + "." + B(new { sub = u.CustomerCode, accountId = u.AccountId, iat = now, exp = now + 3600 });
-                return J(new { jwt = h + "." + Base64UrlTextEncoder.Encode(HMACSHA256.HashData(Secret, Encoding.UTF8.GetBytes(h))) });
+                h += "." + Base64UrlTextEncoder.Encode(HMACSHA256.HashData(Secret, Encoding.UTF8.GetBytes(h)));
+                Store.Tokens[h] = u.AccountId;
+                return J(new { jwt = h });
             });
             pri.MapPut("/createTokenDownloadDocumentV2/{id}", (HttpRequest r, string id) =>
             {

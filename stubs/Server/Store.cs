@@ -16,7 +16,7 @@ namespace Stubs.Server
         public string Username, Password, TempPassword, AccountId, CustomerCode, BusinessPartnerKey, Company, ClientType, Name, LastName, FiscalCode, MobilePhone, Email, MacroCanaleDomestici;
         public JObject Residence, Privacy;
         public DateTime[] ReadingWindow;
-        public List<JObject> Supplies = new List<JObject>(), Bills = new List<JObject>(), Loyalty = new List<JObject>(), Promotions = new List<JObject>(), Readings = new List<JObject>(), Cases = new List<JObject>();
+        public List<JObject> Supplies = new List<JObject>(), Bills = new List<JObject>(), Loyalty = new List<JObject>(), Promotions = new List<JObject>(), Readings = new List<JObject>(), Cases = new List<JObject>(), Widgets = new List<JObject>();
     }
 
     public class Otp
@@ -38,6 +38,7 @@ namespace Stubs.Server
         public Dictionary<string, Otp> Otps = new Dictionary<string, Otp>();
         public HashSet<string> Verified = new HashSet<string>();
         public Dictionary<string, JObject> Downloads = new Dictionary<string, JObject>();
+        public Dictionary<string, JObject> Uploads = new Dictionary<string, JObject>();
         public List<string> Outbox = new List<string>();
         public Dictionary<string, string> LastCode = new Dictionary<string, string>();
         readonly Random rnd = new Random();

@@ -96,7 +96,7 @@ namespace Xamarin.Forms
         public static readonly BindableProperty BindingContextProperty = BindableProperty.Create(nameof(BindingContext), typeof(object), typeof(BindableObject), null,
             propertyChanged: (b, o, n) => { b.ApplyBindings(); b.OnBindingContextChanged(); });
 
-        internal sealed class Slot { public object Value; public bool IsSet, Manual, FromStyle, Applying; public BindingBase Binding; public BindingExpression Expr; }
+        internal sealed class Slot { public object Value; public bool IsSet, Manual, FromStyle, Applying, Changing; public Queue<object> Delayed; public BindingBase Binding; public BindingExpression Expr; }
 
         readonly Dictionary<BindableProperty, Slot> _slots = new Dictionary<BindableProperty, Slot>();
         object _inheritedContext;
@@ -155,12 +155,16 @@ namespace Xamarin.Forms
             s.IsSet = true;
             s.FromStyle = fromStyle;
             if (Equals(old, value)) return false;
-            p.Changing?.Invoke(this, old, value);
+            // A set made from the property's own propertyChanging waits until this one is done, as in Xamarin.Forms.
+            if (s.Changing) { (s.Delayed ??= new Queue<object>()).Enqueue(value); return false; }
+            s.Changing = true;
+            try { p.Changing?.Invoke(this, old, value); } finally { s.Changing = false; }
             OnPropertyChanging(p.PropertyName);
             s.Value = value;
             if (s.Expr != null && !s.Applying) s.Expr.SendBack();
             OnPropertyChanged(p.PropertyName);
             p.Changed?.Invoke(this, old, value);
+            while (s.Delayed?.Count > 0) SetCore(p, s.Delayed.Dequeue(), throwOnInvalid, fromStyle);
             return true;
         }
 

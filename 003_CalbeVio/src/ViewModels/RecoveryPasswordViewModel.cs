@@ -16,7 +16,7 @@ namespace CalbeVio.ViewModels
 
         public ServiceRequest_ResetPassword CheckUsername(string text)
         {
-            return users?.FirstOrDefault(u => u.username == text || u.accountId == text);
+            return users?.FirstOrDefault(u => u.username == text || u.customerCode == text);
         }
     }
 }

@@ -57,6 +57,7 @@ namespace Xamarin.Forms.Xaml
         readonly List<object> stack;
         readonly List<Action> deferred = new List<Action>();
         readonly INameScope scope = new NameScope();
+        INameScope outer;
         object target, targetProperty;
 
         sealed class Defer : Exception { }
@@ -144,7 +145,7 @@ namespace Xamarin.Forms.Xaml
             {
                 var content = e.Elements().FirstOrDefault(c => !c.Name.LocalName.Contains("."));
                 var snapshot = new List<object>(stack);
-                return Activator.CreateInstance(type, (Func<object>)(() => new XamlLoader(root, file, new List<object>(snapshot)).Build(content)));
+                return Activator.CreateInstance(type, (Func<object>)(() => new XamlLoader(root, file, new List<object>(snapshot)) { outer = scope }.Build(content)));
             }
             if (!e.HasElements && e.Value.Trim() != "" && ContentProperty(type) == null)
                 return Convert(e.Value.Trim(), type, null, e);
@@ -529,7 +530,7 @@ namespace Xamarin.Forms.Xaml
                 case "DynamicResource":
                     return Resource((string)Pos("Key"), e);
                 case "Reference":
-                    return scope.FindByName((string)Pos("Name")) ?? throw new Defer();
+                    return scope.FindByName((string)Pos("Name")) ?? outer?.FindByName((string)Pos("Name")) ?? throw new Defer();
                 case "Type":
                     return ResolveType((string)Pos("TypeName"), e);
                 case "Static":

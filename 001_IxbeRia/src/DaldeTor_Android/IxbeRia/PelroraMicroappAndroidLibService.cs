@@ -7,6 +7,7 @@ using Firebase.Messaging;
 using DaldeTor;
 using Xamarin.Essentials;
 
+[assembly: Xamarin.Forms.Dependency(typeof(IxbeRia.PelroraMicroappAndroidLibService))]
 namespace IxbeRia
 {
     public class PelroraMicroappAndroidLibService : IMicroappLibService

@@ -1,5 +1,3 @@
-using CalbeVio.CachedImages;
-using CalbeVio.ExtendElements;
 using System.Security.Cryptography.X509Certificates;
 using Xamarin.Forms;
 

@@ -159,7 +159,7 @@ namespace CalbeVio.Pages.LoginPages
                 Settings.LastLogin = username;
                 Settings.LastPwdMD5 = password;
 
-                Application.Current.MainPage = new NavigationPage(new MainContainerPage());
+                Application.Current.MainPage = new NavigationPage(new MainContainerPage(null, SplashPage.DeepLinkURI));
             }
             else if (response == null)
             {

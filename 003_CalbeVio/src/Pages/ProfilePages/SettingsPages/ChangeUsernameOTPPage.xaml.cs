@@ -65,6 +65,7 @@ namespace CalbeVio.Pages.ProfilePages.SettingsPages
 
                 if (result == true)
                 {
+                    Settings.LastLogin = newUsername;
                     profielViewModel.removeLoader();
                     ShowInfoModal();
                     autoPopNavigation();

@@ -135,8 +135,9 @@ namespace CalbeVio.Pages
             }
         }
 
-        private void SendSelfReading_Clicked(object sender, EventArgs e)
+        private async void SendSelfReading_Clicked(object sender, EventArgs e)
         {
+            ViewModel.SelfReading = (await ViewModel.SetGetSelfReading(ViewModel.CurrentSupply0060.podPdr, 1, null))?.data.responseJson ?? ViewModel.SelfReading;
             string lastSelfReading = "0";
             string personalCode = "";
             if (ViewModel.SelfReading.Y_LET_MIS != null)
@@ -151,8 +152,9 @@ namespace CalbeVio.Pages
             Navigation.PushAsync(sendSelfReadingPage);
         }
 
-        private void ShowAllSelfReading(object sender, EventArgs e)
+        private async void ShowAllSelfReading(object sender, EventArgs e)
         {
+            await ViewModel.getAllSelfReading(ViewModel.CurrentSupply0060.podPdr, "1");
             Pages.SuppliesPages.SupplyDetailOffersPages.SelfReadingPages.HistoricalSelfReadingPage historicalSelfReading = new Pages.SuppliesPages.SupplyDetailOffersPages.SelfReadingPages.HistoricalSelfReadingPage();
             Navigation.PushAsync(historicalSelfReading);
         }

@@ -35,6 +35,9 @@ namespace CalbeVio.Controls
 
         public async void InitializeData()
         {
+            var lightSupply = SavedEntityInstance.CurrentLightSupply;
+            has2G = lightSupply?.meterType == "G";
+            energyMeterActive = lightSupply?.infoOffer?.vas?.Any(x => (x.vasCode == FenrelioApiService.FenrelioApiConstants.VasEnergyMeterIncluded || x.vasCode == FenrelioApiService.FenrelioApiConstants.VasEnergyMeter) && x.vasStatus == "Active") ?? false;
             HandleMidoriVisibility();
         }
 

@@ -36,6 +36,7 @@ namespace CalbeVio.Pages.ProfilePages.SettingsPages
                 var resp = await profileViewModel.changePassword(CurrentPassword.GetEntryText(), NewPassword.GetEntryText());
                 if (resp)
                 {
+                    Settings.LastPwdMD5 = GetMd5.CreateMD5(NewPassword.GetEntryText());
                     profileViewModel.removeLoader();
                     ShowInfoModal();
                 }
@@ -79,7 +80,7 @@ namespace CalbeVio.Pages.ProfilePages.SettingsPages
 
         public bool verify_ConfirmNewPassword_Password()
         {
-            if (CheckPassword(ConfirmNewPassoword.GetEntryText()))
+            if (CheckPassword(ConfirmNewPassoword.GetEntryText()) && ConfirmNewPassoword.GetEntryText() == NewPassword.GetEntryText())
             {
                 ConfirmNewPassoword.entryStatus = Controls.EntryTemplate.Status.Success;
                 ConfirmNewPasswordLabelError.IsVisible = false;

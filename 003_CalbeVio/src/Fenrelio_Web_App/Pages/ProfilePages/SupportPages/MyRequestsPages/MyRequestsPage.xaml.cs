@@ -127,9 +127,9 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
             {
                 if (viewModel.listPeriodFilters[i].isChecked == true)
                 {
-                    switch (viewModel.listPeriodFilters[i].title)
+                    switch (i)
                     {
-                        case "Ultimi 3 mesi":
+                        case 0:
                             for (int j = 0; j < viewModel.allRequests.Count; j++)
                             {
                                 if (viewModel.allRequests[j].caseCreationDate > DateTime.Now.AddMonths(-3))
@@ -139,7 +139,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
                             }
                             break;
 
-                        case "Ultimi 6 mesi":
+                        case 1:
                             for (int j = 0; j < viewModel.allRequests.Count; j++)
                             {
                                 if (viewModel.allRequests[j].caseCreationDate > DateTime.Now.AddMonths(-6))
@@ -149,7 +149,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
                             }
                             break;
 
-                        case "Ultimi 12 mesi":
+                        case 2:
                             for (int j = 0; j < viewModel.allRequests.Count; j++)
                             {
                                 if (viewModel.allRequests[j].caseCreationDate > DateTime.Now.AddMonths(-12))
