@@ -288,13 +288,13 @@ namespace CalbeVio.Tests
             await Tap("FiltersTapped");
             await Tap("Reset");
             await Tap("FiltersTapped");
-            await TapAfter("Last 12 months");
+            await TapAfter("Ultimi 12 mesi");
             await Tap("Apply");
             Assert.Contains("CS-0901", Screen);
             Assert.DoesNotContain("CS-0902", Screen);
 
             await Tap("FiltersTapped");
-            await TapAfter("Last 3 months");
+            await TapAfter("Ultimi 3 mesi");
             await TapLast("Cancelled");
             await Tap("Apply");
             Assert.Contains("No requests", Screen);

@@ -127,9 +127,9 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
             {
                 if (viewModel.listPeriodFilters[i].isChecked == true)
                 {
-                    switch (i)
+                    switch (viewModel.listPeriodFilters[i].title)
                     {
-                        case 0:
+                        case "Ultimi 3 mesi":
                             for (int j = 0; j < viewModel.allRequests.Count; j++)
                             {
                                 if (viewModel.allRequests[j].caseCreationDate > DateTime.Now.AddMonths(-3))
@@ -139,7 +139,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
                             }
                             break;
 
-                        case 1:
+                        case "Ultimi 6 mesi":
                             for (int j = 0; j < viewModel.allRequests.Count; j++)
                             {
                                 if (viewModel.allRequests[j].caseCreationDate > DateTime.Now.AddMonths(-6))
@@ -149,7 +149,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
                             }
                             break;
 
-                        case 2:
+                        case "Ultimi 12 mesi":
                             for (int j = 0; j < viewModel.allRequests.Count; j++)
                             {
                                 if (viewModel.allRequests[j].caseCreationDate > DateTime.Now.AddMonths(-12))
