@@ -26,6 +26,8 @@ namespace CalbeVio.Tests
                 await Start();
                 Assert.Contains("New version [ 9.9 ]", Screen);
                 Assert.DoesNotContain("# AccessPage", Screen);
+                await Tap("Update");
+                Assert.Contains(Phone.Events, e => e.Contains("play.google.com"));
             }
             finally { Store.MinVersion = null; }
         }
