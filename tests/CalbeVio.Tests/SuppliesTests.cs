@@ -154,7 +154,7 @@ namespace CalbeVio.Tests
                 await Tap("55€");
                 await TapLine("Sintesi");
 
-                Assert.Contains("--- alert: Service unavailable", Screen);
+                Assert.Contains("--- alert: Not found", Screen);
                 Assert.DoesNotContain(Phone.Events, e => e.Contains("Launcher: "));
             }
             finally
