@@ -74,8 +74,7 @@ namespace CalbeVio.Tests
             Assert.Contains("Version 2.8.1", Screen);
 
             await Tap("Via Roma");
-            var lines = Screen.Split('\n').ToList();
-            await Do("tap " + lines[lines.FindLastIndex(l => l.Contains("Bergamo")) + 1].Trim().Substring(1).Split(']')[0]);
+            await TapAfter("Bergamo");
 
             Assert.Contains("Luce / Being activated", Screen);
             Assert.DoesNotContain("Gas / Active", Screen);

@@ -11,9 +11,6 @@ namespace CalbeVio.Tests
     {
         const string Hub = "https://app.fenrelio.example/fenrelioHub";
 
-        // Taps the last numbered line that shows the text (the tab bar sits below the cards).
-        async Task TapLast(string text) => await Do("tap " + Screen.Split('\n').Last(l => l.Contains(text) && l.Trim().StartsWith("[")).Trim().Substring(1).Split(']')[0]);
-
         Task Midori() => TapLast("Midori");
 
         Task Anna() => LogIn("anna.bianchi", "Password2!", "3471234567");
@@ -64,7 +61,7 @@ namespace CalbeVio.Tests
             Assert.Contains("# MidoriInfoPage", Screen);
             var activate = Screen.Split('\n').Last(l => l.Contains("[ "));
             Assert.Contains("[disabled]", activate);
-            foreach (var box in Screen.Split('\n').Where(l => l.Contains("(tap CheckTapped)")).Select(l => l.Trim().Substring(1).Split(']')[0]).ToList()) await Do("tap " + box);
+            foreach (var box in Screen.Split('\n').Where(l => l.Contains("(tap CheckTapped)")).Select(Number).ToList()) await Do("tap " + box);
             Assert.DoesNotContain("[disabled]", Screen.Split('\n').Last(l => l.Contains("[ ")));
 
             await TapLast("[ ");
@@ -105,7 +102,7 @@ namespace CalbeVio.Tests
 
             await Midori();
             var lines = Screen.Split('\n').ToList();
-            await Do("tap " + lines[lines.FindIndex(l => l.Contains("ShowRegisterSustainableActionInfo_Tapped")) - 1].Trim().Substring(1).Split(']')[0]);
+            await Do("tap " + Number(lines[lines.FindIndex(l => l.Contains("ShowRegisterSustainableActionInfo_Tapped")) - 1]));
             Assert.Contains("# AworldPage", Screen);
             Assert.Matches(@"web https://\S+\?key=eyJ\S+\.\S+\.\S+", Screen);
         }
@@ -124,7 +121,7 @@ namespace CalbeVio.Tests
             Assert.Contains("\n  2\n", Screen);
             Assert.Contains("50 EUR", Screen);
             var lines = Screen.Split('\n').ToList();
-            await Do("tap " + lines[lines.FindIndex(l => l.Trim() == "FRIEND25") + 1].Trim().Substring(1).Split(']')[0]);
+            await Do("tap " + Number(lines[lines.FindIndex(l => l.Trim() == "FRIEND25") + 1]));
             await Tap("[ Share ]");
             Assert.Contains("[device] Clipboard: FRIEND25", Phone.Events);
             Assert.Contains(Phone.Events, e => e.StartsWith("[device] Share:") && e.Contains("FRIEND25"));

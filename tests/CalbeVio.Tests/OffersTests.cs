@@ -8,8 +8,6 @@ namespace CalbeVio.Tests
     {
         const string Luca = "3409876543";
 
-        Task TapLast(string text) => Do("tap " + Screen.Split('\n').Last(l => l.TrimStart().StartsWith("[") && l.Contains(text)).Trim().Substring(1).Split(']')[0]);
-
         Newtonsoft.Json.Linq.JObject Supply(string user, string pod) => Store.Users.First(u => u.Username == user).Supplies.First(s => (string)s["podPdr"] == pod);
 
         async Task OpenOffersAndServices(string user = "mario.rossi", string password = "Password1!", string phone = "3331234567")

@@ -20,7 +20,7 @@ namespace CalbeVio.Tests
         {
             var lines = Screen.Split('\n').ToList();
             var l = lines.Skip(lines.FindIndex(x => x.Contains(after))).First(x => x.Contains(text)).Trim();
-            return Do("tap " + l.Substring(1, l.IndexOf(']') - 1));
+            return Do("tap " + Number(l));
         }
 
         async Task OpenPayments(string job)
@@ -29,13 +29,6 @@ namespace CalbeVio.Tests
             await Tap("supportButton");
             await Tap("Payments and bills");
             await Tap(job);
-        }
-
-        async Task ConfirmWithSmsCode()
-        {
-            await Tap("[ Continue ]");
-            await TypeCode(Store.LastSmsCode("3331234567"));
-            await Tap("[ Continue ]");
         }
 
         [Fact]

@@ -55,8 +55,29 @@ namespace CalbeVio.Tests
 
         protected async Task TypeCode(string code)
         {
-            var cells = Screen.Split('\n').Where(l => l.Trim().EndsWith("] entry") || l.Contains("] entry =")).Select(l => int.Parse(l.Trim().Substring(1, l.Trim().IndexOf(']') - 1))).ToList();
+            var cells = Screen.Split('\n').Where(l => l.Trim().EndsWith("] entry") || l.Contains("] entry =")).Select(l => int.Parse(Number(l))).ToList();
             for (int i = 0; i < code.Length; i++) await Type(cells[i], code[i].ToString());
+        }
+
+        // The number of a numbered screen line ("  [12] text" gives 12).
+        protected static string Number(string line) => line.Trim().Substring(1, line.Trim().IndexOf(']') - 1);
+
+        // Taps the last numbered line that shows the text (the tab bar sits below the cards).
+        protected Task TapLast(string text) => Do("tap " + Number(Screen.Split('\n').Last(l => l.TrimStart().StartsWith("[") && l.Contains(text))));
+
+        // Taps the line right after the first one that shows the label (a radio button or entry under its text).
+        protected Task TapAfter(string label)
+        {
+            var lines = Screen.Split('\n').ToList();
+            return Do("tap " + Number(lines[lines.FindIndex(l => l.Contains(label)) + 1]));
+        }
+
+        // The signature popup's Continue, the SMS code, then the OTP page's Continue.
+        protected async Task ConfirmWithSmsCode(bool signature = true)
+        {
+            if (signature) await Tap("[ Continue ]");
+            await TypeCode(Store.LastSmsCode("3331234567"));
+            await Tap("[ Continue ]");
         }
 
         public void Dispose() => Phone?.Dispose();

@@ -22,17 +22,10 @@ namespace CalbeVio.Tests
         }
 
         // Numbers of the screen lines that contain the text.
-        int[] Nums(string text) => Screen.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("[") && l.Contains(text)).Select(l => int.Parse(l.Substring(1, l.IndexOf(']') - 1))).ToArray();
+        int[] Nums(string text) => Screen.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("[") && l.Contains(text)).Select(l => int.Parse(Number(l))).ToArray();
 
         Task Pick(int n, string item) => Do($"pick {Nums("] picker")[n]} {item}");
 
-        Task TapLast(string text) => Do("tap " + Nums(text).Last());
-
-        Task TapAfter(string label)
-        {
-            var lines = Screen.Split('\n').ToList();
-            return Do("tap " + lines[lines.FindIndex(l => l.Contains(label)) + 1].Trim().Substring(1).Split(']')[0]);
-        }
 
         async Task InformationRequest(string message)
         {
@@ -41,13 +34,6 @@ namespace CalbeVio.Tests
             await Type(Nums("] editor")[0], message);
             await Tap("Send");
             await ConfirmWithSmsCode();
-        }
-
-        async Task ConfirmWithSmsCode(bool signature = true)
-        {
-            if (signature) await Tap("Continue");
-            await TypeCode(Store.LastSmsCode("3331234567"));
-            await Tap("Continue");
         }
 
         async Task<JObject> TechRequest(string title, Func<Task> fill, string process)
