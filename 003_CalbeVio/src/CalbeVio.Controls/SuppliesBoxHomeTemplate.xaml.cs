@@ -74,6 +74,7 @@ namespace CalbeVio.Controls
 
             if (((InfoPunto)obj.SupplyObj).id != null)
             {
+                obj.FooterOptionFour.IsVisible = false;
 
                 if (((InfoPunto)obj.SupplyObj).Bills.Count > 0)
                 {
