@@ -23,7 +23,7 @@ namespace Stubs.Server
             pri.MapPost("/checkWindowSelfReport", async (HttpRequest r) =>
             {
                 var w = Caller(r, Rq(await Body(r)))?.ReadingWindow;
-                if (w == null) return J(new { from = DateTime.Today, to = DateTime.Today, isWindow = false, message = "Self-reading not available", code = 404 });
+                if (w == null) return J(new { message = "Self-reading not available", code = 404 }, 404);
                 return J(new { from = w[0], to = w[1], isWindow = w[0] <= DateTime.Today && DateTime.Today <= w[1], message = "OK", code = 200 });
             });
             pri.MapPost("/retrieveReadingHistory", async (HttpRequest r, int? page) =>
