@@ -69,6 +69,18 @@ namespace CalbeVio.Tests
         }
 
         [Fact]
+        public async Task ActiveVasOpensItsDetailsWhereItCanBeDeactivated()
+        {
+            await OpenSupply("Luce / Active");
+            await Tap("Midori / 2,00 EUR/month");
+
+            Assert.Contains("# OfferForSupplyDetailsPage", Screen);
+            Assert.Contains("Midori energy meter", Screen);
+            await Tap("Disattiva");
+            Assert.Contains("Confirm the deactivation with the SMS code", Screen);
+        }
+
+        [Fact]
         public async Task BillsHeaderShowsRegularOrExpiredPayments()
         {
             await OpenSupply("Luce / Active");

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CalbeVio.FenrelioApiService.Responses;
 using CalbeVio.Helpers;
+using CalbeVio.Model;
 using CalbeVio.Models;
 using CalbeVio.Models.FenrelioApiResponses;
 using CalbeVio.ViewModel;
@@ -19,11 +20,13 @@ namespace CalbeVio.ViewModels
         private int filteredBillsNumber;
         private bool anyFilter;
         private bool promoBenvenuto;
+        private List<Promotion> promotions;
 
         public InfoPunto CurrentSupply0060 { get; set; }
         public Address CurrentAddress { get; set; }
         public Responsejson0050 SelfReading { get; set; } = new Responsejson0050();
-        public List<Promotion> Promotions { get; set; }
+        public List<Promotion> Promotions { get => promotions; set => SetPropertyChanged(ref promotions, value); }
+        public List<CMS_Vas> ActiveVas => SavedEntityInstance.CMSVas.Where(v => CurrentSupply0060?.infoOffer?.vas?.Any(x => x.vasCode == v.name && x.vasStatus == "Active") == true).ToList();
         public List<Data0055> BillsFilteredByPeriod { get; set; } = new List<Data0055>();
         public List<Data0055> BillsFilteredByStatus { get; set; } = new List<Data0055>();
         public List<string> SelectedFilters { get; set; } = new List<string>();
@@ -45,9 +48,13 @@ namespace CalbeVio.ViewModels
         {
             CurrentSupply0060 = supply;
             CurrentAddress = SavedEntityInstance.CurrentUserStatic?.Addresses?.FirstOrDefault(a => a.LightSupply == supply || a.GasSupply == supply);
-            Promotions = SavedEntityInstance.FenrelioAPIResponse.UserPromoResponse?.promotions?.Where(p => p.active).ToList();
+            SavedEntityInstance.Fenrelio_PodPdr = supply.podPdr;
+            SavedEntityInstance.Fenrelio_AssetId = supply.id;
+            LoadPromotions();
             ListFiltered = supply.Bills?.ToList() ?? new List<Data0055>();
         }
+
+        async void LoadPromotions() => Promotions = (await getUserPromo())?.promotions?.Where(p => p.active).ToList();
 
         public void ChangedButtonSelected(SupplyButton button)
         {
