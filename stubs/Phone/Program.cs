@@ -1,4 +1,4 @@
-// Stand-in for the Android device: `dotnet run --project stubs/Phone [--offline] [--link URI]` starts the app, prints the screen, reads commands.
+// Stand-in for the Android device: `dotnet run --project stubs/Phone [--offline] [--push JSON] [--link URI]` starts the app, prints the screen, reads commands.
 using System;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -12,7 +12,7 @@ namespace Stubs.Phone
         static async Task Main(string[] args)
         {
             Console.OutputEncoding = Encoding.UTF8;
-            using var phone = await Phone.StartAsync(args.Contains("--offline"), link: args.SkipWhile(a => a != "--link").Skip(1).FirstOrDefault(), output: Console.Out);
+            using var phone = await Phone.StartAsync(args.Contains("--offline"), push: args.SkipWhile(a => a != "--push").Skip(1).FirstOrDefault(), link: args.SkipWhile(a => a != "--link").Skip(1).FirstOrDefault(), output: Console.Out);
             using var term = PosixSignalRegistration.Create(PosixSignal.SIGTERM, c => Environment.Exit(143));
             using var interrupt = PosixSignalRegistration.Create(PosixSignal.SIGINT, c => Environment.Exit(130));
             Console.WriteLine(phone.Screen());

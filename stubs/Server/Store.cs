@@ -53,6 +53,7 @@ namespace Stubs.Server
             Users = Seed["users"].ToObject<List<User>>();
             var v = Environment.GetEnvironmentVariable("CALBEVIO_NEW_VERSION");
             if (!string.IsNullOrEmpty(v)) PublishVersion(v);
+            Maintenance = Environment.GetEnvironmentVariable("CALBEVIO_MAINTENANCE") == "1";
         }
 
         public void PublishVersion(string version)

@@ -33,6 +33,19 @@ namespace CalbeVio.Tests
         }
 
         [Fact]
+        public async Task MaintenanceOnTheServerShowsTheMaintenancePopup()
+        {
+            Store.Maintenance = true;
+            try
+            {
+                await Start();
+                Assert.Contains("System under maintenance", Screen);
+                Assert.DoesNotContain("# AccessPage", Screen);
+            }
+            finally { Store.Maintenance = false; }
+        }
+
+        [Fact]
         public async Task OfflineDeviceShowsTheNoConnectionLayer()
         {
             await Start(offline: true);

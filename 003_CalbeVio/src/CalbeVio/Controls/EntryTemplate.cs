@@ -80,7 +80,7 @@ namespace CalbeVio.Controls
 
         public string GetEntryText()
         {
-            return entry.Text;
+            return entry.Text ?? "";
         }
 
         public void setStatusEntry(Status status)

@@ -216,7 +216,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.PaymentsAndBill
                 TextColor = AppResource<Color>("Purple")
             };
 
-            minusButton = new IconSVG();
+            minusButton = new IconSVG { IsEnabled = false, ColorSVG = AppResource<Color>("GrayLight") };
             minusButton.SetValue(IconSVG.ResourceIdProperty, "minus.svg");
             var minusTap = new TapGestureRecognizer();
             minusTap.Tapped += minus_Tapped;
