@@ -155,9 +155,10 @@ namespace Stubs.Server
             });
             app.MapGet("/middleware/private/downloadV2/{t}", (string t) =>
                 Store.Downloads.Remove(t, out var d) ? Results.File(Pdf(d["lines"].Values<string>()), "application/pdf", (string)d["title"] + ".pdf") : Results.NotFound());
-            app.MapGet("/cms/{*name}", (HttpRequest r, string name) =>
-                ((JObject)Store.Seed["cms"]["links"]).Properties().FirstOrDefault(p => ((string)p.Value[0]).EndsWith("cms/" + name)) is JProperty l
-                    ? Results.File(Pdf(new[] { (string)l.Value[1], l.Name }), "application/pdf", name) : Results.NotFound());
+            foreach (var dir in new[] { "cms/", "legal/" })
+                app.MapGet("/" + dir + "{*name}", (HttpRequest r, string name) =>
+                    ((JObject)Store.Seed["cms"]["links"]).Properties().FirstOrDefault(p => ((string)p.Value[0]).EndsWith(dir + name)) is JProperty l
+                        ? Results.File(Pdf(new[] { (string)l.Value[1], l.Name }), "application/pdf", name) : Results.NotFound());
         }
 
         IResult Login(JObject b, bool mfa)

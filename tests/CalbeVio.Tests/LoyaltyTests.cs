@@ -54,6 +54,16 @@ namespace CalbeVio.Tests
         }
 
         [Fact]
+        public async Task MemberOpensTheLoyaltyAreaFromTheMidoriTab()
+        {
+            await LogIn();
+            await Midori();
+            await Tap("[ Joined ]");
+            Assert.Contains("# LoyaltyWebViewPage", Screen);
+            Assert.Contains("web https://loyalty.example/homepage?q=", Screen);
+        }
+
+        [Fact]
         public async Task EnergyMonitoringIsActivatedWithTheConsentsAndTheSmsCode()
         {
             await Anna();
@@ -81,7 +91,7 @@ namespace CalbeVio.Tests
             Assert.Contains("Today's consumption / 4.2 kWh so far", Screen);
 
             await Tap("Today's consumption");
-            Assert.Contains("[device] Midori micro-app: home of 1000012345", Phone.Events);
+            Assert.Contains("[device] Midori micro-app: home of 1000012345 (contract 40123)", Phone.Events);
         }
 
         [Fact]

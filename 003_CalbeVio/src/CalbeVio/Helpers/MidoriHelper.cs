@@ -34,9 +34,10 @@ namespace CalbeVio.Helpers
             }
         }
 
-        public static async Task LaunchMidori(bool isInHomePage, string url)
+        public static async Task LaunchMidori(bool isInHomePage, string url, MidoriHomeWidget widget)
         {
-            await SavedEntityInstance.MicroappLib.ShowMicroAppHome();
+            if (await SavedEntityInstance.MicroappLib.ConfigureMicroApp(SavedEntityInstance.CurrentUserStatic.ClientCode, SavedEntityInstance.JWTToken, widget.IntentParams["house_id"].ToString()))
+                await SavedEntityInstance.MicroappLib.ShowMicroAppHome();
         }
 
         public static async Task OpenMidoriNotificationReceived()

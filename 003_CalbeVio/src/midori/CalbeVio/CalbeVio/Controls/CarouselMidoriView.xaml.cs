@@ -90,6 +90,8 @@ namespace CalbeVio.Controls
         public void ShowActivationCard()
         {
             MonitorConsuptionMidoriCardLabel.Text = TranslateHelper.GetTranslateByKey("Lbl_Midori_0");
+            MonitorConsuptionMidoriCard.IsVisible = true;
+            carouselMidori.IsVisible = false;
             MonitorConsuptionMidoriCardDesc.IsVisible = true;
             JoinTextUnderlineLayout.IsVisible = true;
             midoriCard.IsVisible = true;
@@ -98,6 +100,8 @@ namespace CalbeVio.Controls
         public void ShowComingSoonMessage()
         {
             MonitorConsuptionMidoriCardLabel.Text = TranslateHelper.GetTranslateByKey("Lbl_Midori_1");
+            MonitorConsuptionMidoriCard.IsVisible = true;
+            carouselMidori.IsVisible = false;
             midoriCard.IsVisible = true;
         }
 
@@ -177,7 +181,7 @@ namespace CalbeVio.Controls
                 }
 #endif
 
-                await MidoriHelper.LaunchMidori(IsInHomePage, url);
+                await MidoriHelper.LaunchMidori(IsInHomePage, url, stackLayout?.BindingContext as MidoriHomeWidget);
             }
             catch (Exception ex)
             {
