@@ -14,7 +14,11 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MyRequestsPage : BaseContentPage
     {
+#if false
         protected override async void OnAppearing()
+#else
+        async void downloadRequests()
+#endif
         {
             viewModel.IsBusy = true;
             var getRequest = await viewModel.GetWeb0061Data();

@@ -47,6 +47,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
             await Navigation.PopAsync();
         }
 
+#if false
         async void downloadRequests()
         {
             var data = await ClientWebApplication.ListCaseSimpleGetAsync();
@@ -63,6 +64,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
                 stackListRequests.IsVisible = false;
             }
         }
+#endif
 
         async void HideFilterPopup(object sender, EventArgs e)
         {
