@@ -245,7 +245,7 @@ namespace CalbeVio.Tests
             await Tap("Support");
             await Tap("My requests");
 
-            Assert.Contains("Other / In progress / Request number / " + code, Screen);
+            Assert.Contains("Request information / In progress / Offers and services / Request number / " + code, Screen);
             Assert.Contains("Meter check / Completed / Technical requests / Request number / CS-0901", Screen);
             Assert.Contains("Add a service / Cancelled / Offers and services / Request number / CS-0902", Screen);
         }
