@@ -5,7 +5,6 @@ using CalbeVio.Controls;
 using CalbeVio.Helpers;
 using CalbeVio.Model;
 using CalbeVio.Models.FenrelioApiResponses;
-using CalbeVio.Network;
 using CalbeVio.Utility;
 using CalbeVio.ViewModels;
 using Xamarin.Essentials;
