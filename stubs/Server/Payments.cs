@@ -7,7 +7,7 @@ namespace Stubs.Server
 {
     public partial class StandInServer
     {
-        static bool Running(User u, string type, string key, string value) => u.Cases.Any(c => (string)c["caseType"] == type && (string)c["caseStatus"] == "WKNG" && (string)c[key] == value);
+        static bool Running(User u, string type, string key, string value) => u.Cases.Any(c => (string)c["caseType"] == type && (string)c["caseStatus"] is "WKNG" or "DRFT" or "Working" or "ADJS" && (string)c[key] == value);
 
         static JObject NewCase(User u, string type, JObject s, object fields)
         {

@@ -124,7 +124,6 @@ namespace Stubs.Server
                 var u = Caller(r, Rq(b)) ?? Store.Users.FirstOrDefault(x => x.CustomerCode == (string)b["CUSTOMER_CODE"]);
                 if (u == null) return J(new { message = "Unknown account" }, 401);
                 if ((string)b["serviceCode"] == "0050") return J(Sap0050(u, Rq(b)));
-                foreach (var bill in u.Bills) bill["INVOICE_DOC_LIST"] ??= new JArray();
                 return J(new { transactionID = (string)b["transactionId"], flowCode = "LDGR", serviceCode = "0055", SAP_FUNCTION_MODULE = "ZFI_CRM_FAT_H", CUSTOMER_CODE = u.CustomerCode, responseJson = new { INVOICES = u.Bills.OrderByDescending(x => (DateTime)x["BUDAT"]) } });
             });
             pri.MapPost("/app/retrieveUserPromotionsInformation", async (HttpRequest r) =>

@@ -34,8 +34,7 @@ namespace Stubs.Server
 
         JObject P0201(User u, JObject rq)
         {
-            if (u.Cases.Any(c => (string)c["caseType"] == "ModifyPersonalData" && (string)c["caseStatus"] is "WKNG" or "DRFT" or "Working" or "ADJS"))
-                return Ko("Running process on this account");
+            if (Running(u, "ModifyPersonalData", "accountId", u.AccountId)) return Ko("Running process on this account");
             var p = (JObject)(u.Privacy ?? Store.Seed["privacy"]).DeepClone();
             foreach (var k in new[] { "marketing", "thirdPart", "profiling", "consumptionMonitoring" })
                 if (rq[k + "Date"] != null)

@@ -30,8 +30,7 @@ namespace Stubs.Server
             var p = (string)rq["process"];
             var s = SupplyOf(u, rq);
             if (s == null) return Ko("Supply not found");
-            if (u.Cases.Any(c => (string)c["caseType"] == p && (string)c["podPdr"] == (string)s["podPdr"] && (string)c["caseStatus"] is "WKNG" or "DRFT" or "Working" or "ADJS"))
-                return Ko("Running process on this POD");
+            if (Running(u, p, "podPdr", (string)s["podPdr"])) return Ko("Running process on this POD");
             return NewCase(u, p, s, new { caseNotes = rq["notes"], voltageLevelReq = rq["voltageLevelReq"], distanceShift = rq["distanceShift"], withdrawalClass = rq["withdrawalClass"], gasSupplyUse = rq["gasSupplyUse"], detachmentDate = rq["detachmentDate"] });
         }
 

@@ -13,7 +13,7 @@ namespace CalbeVio.Tests
         // The consent switches in page order: marketing, third parties, profiling.
         List<string> Switches() => Screen.Split('\n').Where(l => l.Contains("] switch ")).ToList();
 
-        Task TapLine(string line) => Do("tap " + line.Trim().Substring(1, line.Trim().IndexOf(']') - 1));
+        Task TapLine(string line) => Do("tap " + Number(line));
 
         async Task LogInOnANewDevice(string username, string password, string phone)
         {

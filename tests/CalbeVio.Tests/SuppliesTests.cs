@@ -15,7 +15,7 @@ namespace CalbeVio.Tests
             var lines = Screen.Split('\n').Select(l => l.Trim()).ToList();
             var i = lines.FindIndex(l => next ? l.Contains(text) : l.EndsWith("] " + text));
             var l = next ? lines.Skip(i + 1).First(x => x.StartsWith("[")) : lines[i];
-            return Do("tap " + l.Substring(1, l.IndexOf(']') - 1));
+            return Do("tap " + Number(l));
         }
 
         string LastFileOpened() => Phone.Events.Last(e => e.Contains("Launcher: ")).Split("Launcher: ")[1].Trim();
@@ -125,7 +125,7 @@ namespace CalbeVio.Tests
 
             await Tap("Filters");
             await TapLine("Periodo", true);
-            var dates = Screen.Split('\n').Where(l => l.Contains("] date ")).Select(l => l.Trim().Substring(1, l.Trim().IndexOf(']') - 1)).ToList();
+            var dates = Screen.Split('\n').Where(l => l.Contains("] date ")).Select(Number).ToList();
             await Do($"pick {dates[0]} {DateTime.Today.AddDays(-30):yyyy-MM-dd}");
             await Do($"pick {dates[1]} {DateTime.Today:yyyy-MM-dd}");
             await Tap("Apply");

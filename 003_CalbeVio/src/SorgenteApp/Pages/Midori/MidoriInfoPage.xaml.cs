@@ -103,17 +103,18 @@ namespace CalbeVio.Pages.Midori
                 legalTextId = (sender as IconSVG).BindingContext as string;
             }
 
+            var documents = Environment.GetEnvironmentVariable("CALBEVIO_SERVER") ?? "https://documents.example/";
             if (legalTextId == "PrivacyPolicy")
             {
-                await Utilities.DownloadPDF(new Uri((Environment.GetEnvironmentVariable("CALBEVIO_SERVER") ?? "https://documents.example/") + "legal/privacy-policy.pdf"), this, "Informativa generale clienti_Sito Fenrelio_03.2024.pdf");
+                await Utilities.DownloadPDF(new Uri(documents + "legal/privacy-policy.pdf"), this, "Informativa generale clienti_Sito Fenrelio_03.2024.pdf");
             }
             else if (legalTextId == "TermsAndConditions")
             {
-                await Utilities.DownloadPDF(new Uri((Environment.GetEnvironmentVariable("CALBEVIO_SERVER") ?? "https://documents.example/") + "legal/terms-conditions.pdf"), this, "Terms conditions_Sito Fenrelio_03.2024.pdf");
+                await Utilities.DownloadPDF(new Uri(documents + "legal/terms-conditions.pdf"), this, "Terms conditions_Sito Fenrelio_03.2024.pdf");
             }
             else
             {
-                await Utilities.DownloadPDF(new Uri((Environment.GetEnvironmentVariable("CALBEVIO_SERVER") ?? "https://documents.example/") + "legal/addendum.pdf"), this, "Addendum_Sito Fenrelio_09.2024.pdf");
+                await Utilities.DownloadPDF(new Uri(documents + "legal/addendum.pdf"), this, "Addendum_Sito Fenrelio_09.2024.pdf");
             }
 
             viewModel.removeLoader();
