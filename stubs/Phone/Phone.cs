@@ -132,15 +132,22 @@ namespace Stubs.Phone
             DependencyService.Register<CalbeVio.Helpers.IAppSettingsHelper, AppSettings>();
             App = new App();
             App.SavePushToken(PushToken);
-            if (push != null) Notify(push);
             if (link != null) App.SendOnAppLinkRequestReceived(link);
             App.SendStart();
+            if (push != null) Notify(push);
         }
 
-        // Intent extras → the JSON MainActivity builds from them.
+        // Intent extras → the JSON MainActivity builds from them; a push with a path → its NotificationPayload, handed to the SplashPage (a new one unless it is starting).
         void Notify(string json)
         {
             var extras = JObject.Parse(json);
+            if (extras["path"] != null)
+            {
+                var payload = extras.ToObject<CalbeVio.Models.Notifications.NotificationPayload>();
+                if (App.MainPage is SplashPage splash) splash.Payload = payload;
+                else App.MainPage = new SplashPage(payload);
+                return;
+            }
             var values = Extras.ToDictionary(k => k, k => (string)extras[k]);
             (Application.Current as App).NewNotification(JsonConvert.SerializeObject(values));
         }

@@ -169,6 +169,17 @@ namespace CalbeVio.Tests
         }
 
         [Fact]
+        public async Task PushWithAPathOpensItsPageAfterTheAutoLogin()
+        {
+            await LogIn();
+            Phone.Dispose();
+            Phone = await Phone.StartAsync(push: "{\"path\":\"bolletta\",\"idFattura\":\"FE24000202\",\"commodity\":\"ELE\"}");
+            Screen = Phone.Screen();
+            Assert.Contains("# SupplyDetailsPage", Screen);
+            Assert.Contains("95€ / Bimonthly consumption", Screen);
+        }
+
+        [Fact]
         public async Task HubDeepLinkAtStartOpensMidoriAfterLogin()
         {
             Phone = await Phone.StartAsync(link: Hub);
