@@ -86,7 +86,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.MyRequestsPages
 
         void applyFiltersButton_Clicked(object sender, EventArgs e)
         {
-            viewModel.listFiltered = viewModel.allRequests;
+            viewModel.listFiltered = viewModel.allRequests.ToList();
             viewModel.listFilteredByPeriod.Clear();
             viewModel.listFilteredByStatus.Clear();
             viewModel.listFilteredByType.Clear();
