@@ -24,6 +24,7 @@ namespace CalbeVio.Helpers
             Preferences.Remove(nameof(LastPwdMD5));
             SavedEntityInstance.APIToken = "";
             SavedEntityInstance.APITokenExpiration = DateTime.Now;
+            SavedEntityInstance.IsMidoriAvailable = false;
         }
 
         public static string PushToken
