@@ -165,7 +165,7 @@ namespace CalbeVio.Tests
             await TechRequest("Meter check", async () =>
             {
                 await Pick(0, Gas);
-                Assert.Contains("picker : Yes", Screen);
+                Assert.Contains("picker Will you be there for the visit?: Yes", Screen);
             }, "MeasurementGroupVerification");
         }
 
