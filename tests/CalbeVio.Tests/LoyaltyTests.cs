@@ -172,9 +172,7 @@ namespace CalbeVio.Tests
         public async Task PushWithAPathOpensItsPageAfterTheAutoLogin()
         {
             await LogIn();
-            Phone.Dispose();
-            Phone = await Phone.StartAsync(push: "{\"path\":\"bolletta\",\"idFattura\":\"FE24000202\",\"commodity\":\"ELE\"}");
-            Screen = Phone.Screen();
+            await Start(push: "{\"path\":\"bolletta\",\"idFattura\":\"FE24000202\",\"commodity\":\"ELE\"}");
             Assert.Contains("# SupplyDetailsPage", Screen);
             Assert.Contains("95€ / Bimonthly consumption", Screen);
         }
@@ -182,8 +180,7 @@ namespace CalbeVio.Tests
         [Fact]
         public async Task HubDeepLinkAtStartOpensMidoriAfterLogin()
         {
-            Phone = await Phone.StartAsync(link: Hub);
-            Screen = Phone.Screen();
+            await Start(link: Hub);
             await Tap("already a customer");
             await Type(3, "mario.rossi");
             await Type(4, "Password1!");

@@ -28,10 +28,10 @@ namespace CalbeVio.Tests
             Environment.SetEnvironmentVariable("CALBEVIO_DEVICE", Path.Combine(Path.GetTempPath(), "calbevio-test-" + Guid.NewGuid().ToString("N")));
         }
 
-        protected async Task Start(bool offline = false)
+        protected async Task Start(bool offline = false, string push = null, string link = null)
         {
             Phone?.Dispose();
-            Phone = await Phone.StartAsync(offline);
+            Phone = await Phone.StartAsync(offline, push, link);
             Screen = Phone.Screen();
         }
 
