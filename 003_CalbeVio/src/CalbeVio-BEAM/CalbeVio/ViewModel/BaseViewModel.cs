@@ -131,6 +131,10 @@ namespace CalbeVio.ViewModel
             {
                 _exception = exc;
             }
+            if (_exception != null && notifyOnError)
+            {
+                OnTaskException?.Invoke(_exception);
+            }
         }
         public CancellationToken CancellationToken
         {
@@ -1396,9 +1400,7 @@ namespace CalbeVio.ViewModel
                 foreach (var supply in SavedEntityInstance.FenrelioAPIResponse.Web0060_Response.data?.responseJson[0]
                              ?.infoType.supply)
                 {
-                    if (!addresses.Any(x => x.Street == supply.infoPunto.supplyAddress) || !addresses.Any(x => x.Number == supply.infoPunto.supplyCivic)
-                      || !addresses.Any(x => x.FlatNumber == supply.infoPunto.supplyFlatNumber) || !addresses.Any(x => x.Staircase == supply.infoPunto.supplyStaircase)
-                      || !addresses.Any(x => x.City == supply.infoPunto.supplyCity))
+                    if (!addresses.Any(x => isSupplyAddress(x, supply.infoPunto)))
                     {
 
                         var address = new Address()
