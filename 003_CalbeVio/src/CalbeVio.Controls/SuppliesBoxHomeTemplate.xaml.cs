@@ -63,6 +63,8 @@ namespace CalbeVio.Controls
         {
             SuppliesBoxHomeTemplate obj = (SuppliesBoxHomeTemplate)bindable;
             obj.SupplyObj = (InfoPunto)newValue;
+            if (newValue == null)
+                return;
             if (((InfoPunto)newValue).Icon == "GasEmpty.svg")
             {
                 obj.SupplyTitleEmpty.Text = TranslateHelper.GetTranslateByKey("Lbl_Supply_NoSupply_Gas");
