@@ -173,7 +173,7 @@ namespace CalbeVio.Services
             request.username = Settings.LastLogin;
             request.device = os;
             request.version = applicationVersionString;
-            return (await Post<ApiResourcesResponse>(uri, request.ToJsonContent()).ConfigureAwait(false)).DataObject.DataObject;
+            return (await Post<ApiResourcesResponse>(uri, request.ToJsonContent()).ConfigureAwait(false)).DataObject?.DataObject;
         }
 
         public object GetJsonZenvotecData()
