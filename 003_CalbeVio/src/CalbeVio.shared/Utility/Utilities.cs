@@ -328,7 +328,7 @@ namespace CalbeVio.Utility
         }
         public static bool checkEmail(string text)
         {
-            var regex = new Regex("^([\\w\\.\\-]+)@([\\w\\-]+)((\\.(\\w){2,3})+)$");
+            var regex = new Regex("^([\\w\\.\\-]+)@([\\w\\-]+)((\\.(\\w){2,})+)$");
 
             if (string.IsNullOrWhiteSpace(text))
                 return false;
