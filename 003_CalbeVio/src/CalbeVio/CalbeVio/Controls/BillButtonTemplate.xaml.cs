@@ -23,6 +23,8 @@ namespace CalbeVio.Controls
             control.IconErr.IsVisible = false;
             control.IconOk.IsVisible = false;
             control.IconWaiting.IsVisible = false;
+            if (item == null)
+                return;
             switch (item.realStatus)
             {
                 case "PAID":
