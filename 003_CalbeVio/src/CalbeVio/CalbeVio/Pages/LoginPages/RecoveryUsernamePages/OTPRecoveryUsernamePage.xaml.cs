@@ -17,6 +17,7 @@ namespace CalbeVio.Pages.LoginPages.RecoveryUsernamePages
         LoginViewModel ViewModel = new LoginViewModel();
         private string operatioID = "";
         private int attempts = 3;
+        private bool otpSent = false;
 
         string email;
         string phoneNumber;
@@ -61,14 +62,16 @@ namespace CalbeVio.Pages.LoginPages.RecoveryUsernamePages
 
             SendOTPResponse responseOTP = await ViewModel.GetSendOTP_PUBLIC_Response(phoneNumber);
 
-            if (responseOTP != null)
+            if (responseOTP?.data != null)
             {
                 attempts = 3;
+                otpSent = true;
                 operatioID = responseOTP.data.operationId;
                 ViewModel.removeLoader();
             }
             else
             {
+                otpSent = false;
                 ShowPopUpOTPError();
                 ViewModel.removeLoader();
             }
@@ -169,7 +172,10 @@ namespace CalbeVio.Pages.LoginPages.RecoveryUsernamePages
         private async void ResendButton_Clicked(object sender, EventArgs e)
         {
             await sendOTPAsync();
-            ShowPopUpSentMess();
+            if (otpSent)
+            {
+                ShowPopUpSentMess();
+            }
         }
     }
 }
