@@ -63,14 +63,30 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.TechRequestPage
             //Lancio Gif caricamento
             profileViewModel.IsBusy = true;
 
-            //Richiamo WebService per invio dei 4 numeri per riconoscimento
-            SendOTPResponse output22 = await profileViewModel.GetSendOTPResponse("");
+            try
+            {
+                //Richiamo WebService per invio dei 4 numeri per riconoscimento
+                SendOTPResponse output22 = await profileViewModel.GetSendOTPResponse("");
 
-            attempts = 3;
+                attempts = 3;
 
-            operatioID = output22.data.operationId;
-
-            profileViewModel.removeLoader();
+                if (output22?.data != null)
+                {
+                    operatioID = output22.data.operationId;
+                }
+                else
+                {
+                    Utilities.ShowGenericError(this);
+                }
+            }
+            catch (Exception)
+            {
+                Utilities.ShowGenericError(this);
+            }
+            finally
+            {
+                profileViewModel.removeLoader();
+            }
         }
 
         async void confirmButton_Tapped(object sender, EventArgs e)
