@@ -81,7 +81,7 @@ namespace CalbeVio.Pages.SuppliesPages.SupplyDetailOffersPages
                 if (listLighSupplies.Count == 0)
                 {
                     ActiveOfferButton.IsVisible = false;
-                    AlertNoActiveSupply.IsVisible = !SavedEntityInstance.CurrentUserStatic.Addresses.Any(y => y.LightSupply.infoOffer.vas.Any(x =>
+                    AlertNoActiveSupply.IsVisible = !SavedEntityInstance.CurrentUserStatic.Addresses.Any(y => y.LightSupply.infoOffer.vas != null && y.LightSupply.infoOffer.vas.Any(x =>
                         x.vasStatus == "Active" && (x.vasCode == vas.name ||
                                                     (vas.name == CalbeVio.FenrelioApiService.FenrelioApiConstants.VasEnergyMeter &&
                                                      x.vasCode == CalbeVio.FenrelioApiService.FenrelioApiConstants.VasEnergyMeterIncluded))));
@@ -95,7 +95,7 @@ namespace CalbeVio.Pages.SuppliesPages.SupplyDetailOffersPages
                 if (listGasSupplies.Count == 0)
                 {
                     ActiveOfferButton.IsVisible = false;
-                    AlertNoActiveSupply.IsVisible = !SavedEntityInstance.CurrentUserStatic.Addresses.Any(y => y.GasSupply.infoOffer.vas.Any(x =>
+                    AlertNoActiveSupply.IsVisible = !SavedEntityInstance.CurrentUserStatic.Addresses.Any(y => y.GasSupply.infoOffer.vas != null && y.GasSupply.infoOffer.vas.Any(x =>
                                                            x.vasStatus == "Active" && x.vasCode ==vas.name));
                     AlertNoActiveSupply.setStatusAlert(
                                                      AlertTemplate.AlertStatus.Alert,
