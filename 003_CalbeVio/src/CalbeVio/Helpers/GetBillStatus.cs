@@ -31,9 +31,9 @@ namespace CalbeVio.Helpers
         {
             if (currentBill == null) return null;
             if (isPaid(currentBill)) return "PAID";
+            if (delay(currentBill)) return "DELAY";
             if (expired(currentBill)) return "EXPIRED";
             if (refounded(currentBill)) return "REFOUNDED";
-            if (delay(currentBill)) return "DELAY";
             if (installments(currentBill)) return "INSTALLMENTS";
             if (toBePay(currentBill))  return "TOBEPAY"; 
             if (expiring(currentBill)) return "EXPIRING";
@@ -61,7 +61,7 @@ namespace CalbeVio.Helpers
 
         private static bool isTotalAmountPositive(Data0055 currentBill)
         {
-            return float.Parse(currentBill.TOTAL_AMNT) > 0;
+            return !string.IsNullOrEmpty(currentBill.TOTAL_AMNT) && float.Parse(currentBill.TOTAL_AMNT) > 0;
         }
 
         private static bool isResidualAmountEqualToZero(Data0055 currentBill)
@@ -80,7 +80,7 @@ namespace CalbeVio.Helpers
 
         private static bool isTotalAmountNegative(Data0055 currentBill)
         {
-            return float.Parse(currentBill.TOTAL_AMNT) < 0;
+            return !string.IsNullOrEmpty(currentBill.TOTAL_AMNT) && float.Parse(currentBill.TOTAL_AMNT) < 0;
         }
 
         private static bool toBePay(Data0055 currentBill)
@@ -92,7 +92,7 @@ namespace CalbeVio.Helpers
 
         private static bool partialPaid(Data0055 currentBill)
         {
-            return isTotalAmountPositive(currentBill) && isAmountPaidEqualToZero(currentBill) 
+            return isTotalAmountPositive(currentBill) && float.Parse(currentBill.AUGBT) > 0 
                 && isResidualAmountPositive(currentBill) && isOverdueByFiveDays(currentBill);
         }
 
