@@ -23,7 +23,7 @@ namespace CalbeVio.Helpers
                 }
             }
 
-            switch (supply.infoPunto.statusOrderItem)
+            switch (supply?.infoPunto.statusOrderItem)
             {
                 case "Pending":
                 case "Precheck OK":
