@@ -10,6 +10,8 @@ namespace Plugin.Fingerprint.Abstractions
 
     public enum FingerprintAvailability { Available }
 
+    public enum FingerprintAuthenticationResultStatus { Succeeded, Canceled }
+
     public class AuthenticationRequestConfiguration
     {
         public AuthenticationRequestConfiguration(string title, string reason) { Reason = reason; }
@@ -19,6 +21,7 @@ namespace Plugin.Fingerprint.Abstractions
     public class FingerprintAuthenticationResult
     {
         public bool Authenticated { get; set; }
+        public FingerprintAuthenticationResultStatus Status { get; set; }
     }
 
     public interface IFingerprint
@@ -37,8 +40,11 @@ namespace Plugin.Fingerprint
 
         class Implementation : IFingerprint
         {
-            public Task<FingerprintAuthenticationResult> AuthenticateAsync(AuthenticationRequestConfiguration authRequestConfig, CancellationToken cancellationToken = default) =>
-                Task.FromResult(new FingerprintAuthenticationResult { Authenticated = DeviceHost.Allow("Fingerprint: " + authRequestConfig.Reason) });
+            public Task<FingerprintAuthenticationResult> AuthenticateAsync(AuthenticationRequestConfiguration authRequestConfig, CancellationToken cancellationToken = default)
+            {
+                var allowed = DeviceHost.Allow("Fingerprint: " + authRequestConfig.Reason);
+                return Task.FromResult(new FingerprintAuthenticationResult { Authenticated = allowed, Status = allowed ? FingerprintAuthenticationResultStatus.Succeeded : FingerprintAuthenticationResultStatus.Canceled });
+            }
 
             public Task<AuthenticationType> GetAuthenticationTypeAsync() => Task.FromResult(AuthenticationType.Fingerprint);
 

@@ -18,9 +18,6 @@ namespace CalbeVio.Pages.LoginPages.BiometricSettingsPages
 
         async void settingUI()
         {
-            AuthenticationRequestConfiguration config = new AuthenticationRequestConfiguration("", "");
-            FingerprintAuthenticationResult result = await CrossFingerprint.Current.AuthenticateAsync(config);
-
             var type = await CrossFingerprint.Current.GetAuthenticationTypeAsync();
             switch (type)
             {
@@ -36,8 +33,6 @@ namespace CalbeVio.Pages.LoginPages.BiometricSettingsPages
                     break;
             }
 
-            if (!result.Authenticated)
-                Utilities.ShowGenericError(this);
         }
 
 
@@ -49,6 +44,11 @@ namespace CalbeVio.Pages.LoginPages.BiometricSettingsPages
         private async void enabledButton_Clicked(object sender, EventArgs e)
         {
             await CrossFingerprint.Current.GetAvailabilityAsync();
+            AuthenticationRequestConfiguration config = new AuthenticationRequestConfiguration(TitleLabel.Text, DescriptionLabel.Text);
+            FingerprintAuthenticationResult result = await CrossFingerprint.Current.AuthenticateAsync(config);
+
+            if (!result.Authenticated && result.Status != FingerprintAuthenticationResultStatus.Canceled)
+                Utilities.ShowGenericError(this);
         }
     }
 }
