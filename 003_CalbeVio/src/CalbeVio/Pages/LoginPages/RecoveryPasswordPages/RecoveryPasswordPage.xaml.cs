@@ -85,7 +85,7 @@ namespace CalbeVio.Pages
 
         bool checkEmail()
         {
-            Regex emailReg = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+            Regex emailReg = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
 
             if (!string.IsNullOrWhiteSpace(EmailText.GetEntryText()))
             {
