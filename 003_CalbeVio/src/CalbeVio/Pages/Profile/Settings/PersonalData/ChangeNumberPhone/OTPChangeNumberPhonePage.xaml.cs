@@ -42,10 +42,20 @@ namespace CalbeVio.Pages.ProfilePages.SettingsPages.PersonalDataPages.ChangeNumb
         private async Task sendOTPAsync()
         {
             profileViewModel.IsBusy = true;
-            SendOTPResponse sendOTPResponse = await profileViewModel.GetSendOTPResponse("");
-            attempts = 3;
-            operatioID = sendOTPResponse.data.operationId;
-            profileViewModel.removeLoader();
+            try
+            {
+                SendOTPResponse sendOTPResponse = await profileViewModel.GetSendOTPResponse("");
+                attempts = 3;
+                operatioID = sendOTPResponse?.data?.operationId ?? "";
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Debug.WriteLine(ex);
+            }
+            finally
+            {
+                profileViewModel.removeLoader();
+            }
         }
 
         private async void confirmButton_Tapped(System.Object sender, System.EventArgs e)
