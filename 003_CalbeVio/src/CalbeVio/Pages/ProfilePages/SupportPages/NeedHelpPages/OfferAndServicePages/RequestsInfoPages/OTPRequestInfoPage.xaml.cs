@@ -52,7 +52,8 @@ namespace CalbeVio.Pages.ProfilePages.SettingsPages
             SendOTPResponse responsePost = await profileViewModel.GetSendOTPResponse("");
 
             attempts = 3;
-            operatioID = responsePost.data.operationId;
+            if (responsePost?.data != null)
+                operatioID = responsePost.data.operationId;
 
             profileViewModel.removeLoader();
         }
