@@ -59,7 +59,14 @@ namespace CalbeVio.Pages.ProfilePages.SettingsPages
 
             attempts = 3;
 
-            operatioID = response.data.operationId;
+            if (response?.data != null)
+            {
+                operatioID = response.data.operationId;
+            }
+            else
+            {
+                Utilities.ShowGenericError(this);
+            }
 
             profileViewModel.removeLoader();
         }
