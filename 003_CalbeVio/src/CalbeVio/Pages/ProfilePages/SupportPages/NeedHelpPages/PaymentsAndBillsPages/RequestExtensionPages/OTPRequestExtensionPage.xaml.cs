@@ -47,10 +47,20 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.PaymentsAndBill
         private async Task sendOTPAsync()
         {
             profileViewModel.IsBusy = true;
-            var resp = await profileViewModel.GetSendOTPResponse("");
-            attempts = 3;
-            operatioID = resp.data.operationId;
-            profileViewModel.removeLoader();
+            try
+            {
+                var resp = await profileViewModel.GetSendOTPResponse("");
+                attempts = 3;
+                operatioID = resp.data.operationId;
+            }
+            catch (Exception)
+            {
+                Utilities.ShowGenericError(this);
+            }
+            finally
+            {
+                profileViewModel.removeLoader();
+            }
         }
 
         async void confirmButton_Tapped(object sender, EventArgs e)
