@@ -42,10 +42,23 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.TechRequestPage
         async Task sendOTPAsync()
         {
             profileViewModel.IsBusy = true;
-            var resultOTPResponse = await profileViewModel.GetSendOTPResponse("");
-            attempts = 3;
-            operatioID = resultOTPResponse.data.operationId;
-            profileViewModel.removeLoader();
+            try
+            {
+                var resultOTPResponse = await profileViewModel.GetSendOTPResponse("");
+                attempts = 3;
+                if (resultOTPResponse?.data != null)
+                    operatioID = resultOTPResponse.data.operationId;
+                else
+                    Utilities.ShowGenericError(this);
+            }
+            catch (Exception)
+            {
+                Utilities.ShowGenericError(this);
+            }
+            finally
+            {
+                profileViewModel.removeLoader();
+            }
         }
 
         async void confirmButton_Tapped(System.Object sender, System.EventArgs e)
