@@ -13,6 +13,7 @@ namespace CalbeVio.Pages.SuppliesPages.SupplyDetailOffersPages.SelfReadingPages
 		public HistoricalSelfReadingPage (List<SelfReading> allSelfReadings)
 		{
 			InitializeComponent ();
+			BindingContext = new { AllSelfReading = allSelfReadings };
 		}
 
 		private void InitializeComponent ()
