@@ -374,7 +374,7 @@ namespace CalbeVio.Pages
                 Models.FenrelioApiResponses.Data0055 bill = (Models.FenrelioApiResponses.Data0055)((TappedEventArgs)e).Parameter;
                 string[] strValues = { };
                 if (!string.IsNullOrEmpty(bill.ZCOMP))
-                    strValues = bill.ZCOMP?.Split(' ');
+                    strValues = bill.ZCOMP.Split(' ').Where(s => s != "" && s != "-").ToArray();
 
                 bill.ZCOMP = "";
                 for (int i = 0; i < strValues.Length; i++)
@@ -449,6 +449,10 @@ namespace CalbeVio.Pages
             if (promo.discountValue == "0.00")
             {
                 stackPopUpPromoDiscount.IsVisible = false;
+            }
+            else
+            {
+                stackPopUpPromoDiscount.IsVisible = true;
             }
 
             string discountType = promo.discountType;
