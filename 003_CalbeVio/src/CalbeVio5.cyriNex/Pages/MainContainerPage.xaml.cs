@@ -67,7 +67,9 @@ namespace CalbeVio.Pages
 
             base.OnAppearing();
             NavigationService.BillToSaveHandle += SaveBill;
+            NavigationService.PaymentDoneDelayed -= ProcessBackFromSuccessPageAsync;
             NavigationService.PaymentDoneDelayed += ProcessBackFromSuccessPageAsync;
+            MessagingCenter.Unsubscribe<AppDisclaimerPage>(this, "IAgree");
             MessagingCenter.Subscribe<AppDisclaimerPage>(this, "IAgree", async (obj) =>
             {
                 await MidoriViewModel.OpenMidoriMamaFlow();
