@@ -29,10 +29,10 @@ namespace CalbeVio.Controls
 
             AlertPopupTemplate control = (AlertPopupTemplate)bindable;
             control.Origin = (string)newValue;
-            _originPage = control.Origin;
+            control._originPage = control.Origin;
         }
 
-        private static string _originPage = String.Empty;
+        private string _originPage = String.Empty;
 
         public string Origin
         {
