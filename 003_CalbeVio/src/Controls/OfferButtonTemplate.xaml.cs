@@ -25,6 +25,11 @@ namespace CalbeVio.Controls
                 offerButtonTemplate.waitActivationLabel.IsVisible = true;
                 offerButtonTemplate.priceLabel.IsVisible = false;
             }
+            else
+            {
+                offerButtonTemplate.waitActivationLabel.IsVisible = false;
+                offerButtonTemplate.priceLabel.IsVisible = true;
+            }
 
 
 
