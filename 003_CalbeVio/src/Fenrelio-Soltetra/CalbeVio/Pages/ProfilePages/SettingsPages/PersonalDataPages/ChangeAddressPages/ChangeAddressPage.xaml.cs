@@ -66,9 +66,9 @@ namespace CalbeVio.Pages.ProfilePages.SettingsPages.PersonalDataPages
             }
         }
 
-        void OnContinueButtonAddressClicked(System.Object sender, System.EventArgs e)
+        async void OnContinueButtonAddressClicked(System.Object sender, System.EventArgs e)
         {
-            _ = GetDataLocalDB();
+            await GetDataLocalDB();
             pickerAddresses.PickerCloseCommand();
             _ = InitializePage();
         }
