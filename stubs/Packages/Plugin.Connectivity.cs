@@ -26,10 +26,6 @@ namespace Plugin.Connectivity
         public static bool IsSupported => true;
         public static IConnectivity Current { get; } = new Implementation();
 
-        public static void Dispose()
-        {
-        }
-
         class Implementation : IConnectivity
         {
             public Implementation()

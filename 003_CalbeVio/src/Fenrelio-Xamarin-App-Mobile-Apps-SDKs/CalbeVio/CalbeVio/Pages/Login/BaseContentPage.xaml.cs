@@ -74,9 +74,12 @@ namespace CalbeVio.Pages
                 Grid view = Content as Grid;
                 if (view != null)
                 {
-                    view.Children.Add(AI);
-                    view.Children.Add(overlayAlready);
-                    view.Children.Add(InternetConnectionLayer);
+                    if (!view.Children.Contains(AI))
+                        view.Children.Add(AI);
+                    if (!view.Children.Contains(overlayAlready))
+                        view.Children.Add(overlayAlready);
+                    if (!view.Children.Contains(InternetConnectionLayer))
+                        view.Children.Add(InternetConnectionLayer);
                 }
             }
         }
@@ -102,14 +105,7 @@ namespace CalbeVio.Pages
                 return true;
 
             var connection = CrossConnectivity.Current;
-            try
-            {
-                return connection.IsConnected;
-            }
-            finally
-            {
-                CrossConnectivity.Dispose();
-            }
+            return connection.IsConnected;
         }
 
         private async void Current_ConnectivityChanged(object sender, Plugin.Connectivity.Abstractions.ConnectivityChangedEventArgs e)
