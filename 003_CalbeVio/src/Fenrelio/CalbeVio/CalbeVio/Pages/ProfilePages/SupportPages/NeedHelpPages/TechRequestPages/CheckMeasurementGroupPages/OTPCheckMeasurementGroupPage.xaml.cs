@@ -54,11 +54,21 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.TechRequestPage
             profileViewModel.IsBusy = true;
             SendOTPResponse sendOTPResponse;
 
-            sendOTPResponse = await profileViewModel.GetSendOTPResponse("");
+            try
+            {
+                sendOTPResponse = await profileViewModel.GetSendOTPResponse("");
 
-            attempts = 3;
-            operatioID = sendOTPResponse.data.operationId;
-            profileViewModel.removeLoader();
+                attempts = 3;
+                operatioID = sendOTPResponse.data.operationId;
+            }
+            catch (Exception)
+            {
+                Utilities.ShowGenericError(this);
+            }
+            finally
+            {
+                profileViewModel.removeLoader();
+            }
         }
         #endregion
 
