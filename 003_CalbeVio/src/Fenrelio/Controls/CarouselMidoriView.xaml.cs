@@ -22,7 +22,11 @@ namespace CalbeVio.Controls
         public static readonly BindableProperty IsInHomePageProperty =
         BindableProperty.Create(nameof(IsInHomePage), typeof(bool), typeof(CarouselMidoriView), false);
 
-        public bool IsInHomePage { get; set; }
+        public bool IsInHomePage
+        {
+            get => (bool)GetValue(IsInHomePageProperty);
+            set => SetValue(IsInHomePageProperty, value);
+        }
 
         public async void InitializeLogic()
         {
