@@ -44,10 +44,16 @@ namespace CalbeVio.Pages.ProfilePages.SettingsPages.PersonalDataPages.ChangeAddr
         {
             profileViewModel.IsBusy = true;
 
-            SendOTPResponse sendOTPResponse = await profileViewModel.GetSendOTPResponse("");
-            attempts = 3;
-            operatioID = sendOTPResponse.data.operationId;
-            profileViewModel.removeLoader();
+            try
+            {
+                SendOTPResponse sendOTPResponse = await profileViewModel.GetSendOTPResponse("");
+                attempts = 3;
+                operatioID = sendOTPResponse?.data?.operationId ?? "";
+            }
+            finally
+            {
+                profileViewModel.removeLoader();
+            }
         }
 
         async void confirmButton_Tapped(object sender, EventArgs e)
