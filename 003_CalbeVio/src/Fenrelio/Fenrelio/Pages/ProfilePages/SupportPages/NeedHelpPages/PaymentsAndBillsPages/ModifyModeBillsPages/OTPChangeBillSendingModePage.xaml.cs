@@ -26,7 +26,7 @@ namespace CalbeVio.Pages.ProfilePages.SettingsPages
             BindingContext = viewModel;
             InitializeComponent();
             settingUI();
-            sendOTPAsync();
+            startSendOTP();
             TraceAnalyticsPage("page_OTPCHANGEBILLSENDINGMODE");
         }
         void settingUI()
@@ -38,6 +38,18 @@ namespace CalbeVio.Pages.ProfilePages.SettingsPages
             descriptionLabel.Text = GetTranslateByKey("Lbl_Profile_Settings_ChangeUsernameOTP_DescriptionSentSMS") + " " + resultPhoneNumber;
             popUpSentMessDescriptionLabel.Text = GetTranslateByKey("Lbl_Offer_OfferOTPPage_PopUpSentMess_Description") + " " + resultPhoneNumber;
             popUpOTPErrorDescription.Text = descriptionMess[0] + attempts.ToString() + descriptionMess[1];
+        }
+        private async void startSendOTP()
+        {
+            try
+            {
+                await sendOTPAsync();
+            }
+            catch (Exception)
+            {
+                viewModel.removeLoader();
+                ShowGenericError(this);
+            }
         }
         async System.Threading.Tasks.Task sendOTPAsync()
         {
