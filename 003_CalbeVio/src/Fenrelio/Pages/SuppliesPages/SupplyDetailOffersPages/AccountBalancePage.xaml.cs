@@ -28,6 +28,7 @@ namespace CalbeVio.Pages.SuppliesPages.SupplyDetailOffersPages
                 new FilterTitle { title ="Consumos", isChecked = false },
                 new FilterTitle { title ="Recargas", isChecked = false },
                 new FilterTitle { title ="Fenrelio", isChecked = false },
+                new FilterTitle { title ="custom", isChecked = false },
             };
             BindableLayout.SetItemTemplate(stackRadioButtonsFilters, CreateFilterTemplate());
             BindableLayout.SetItemsSource(stackRadioButtonsFilters, filters);
