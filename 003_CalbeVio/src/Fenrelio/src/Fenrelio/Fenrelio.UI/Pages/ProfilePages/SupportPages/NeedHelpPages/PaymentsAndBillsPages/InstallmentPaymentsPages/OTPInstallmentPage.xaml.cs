@@ -50,10 +50,27 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.PaymentsAndBill
         private async Task sendOTPAsync()
         {
             profileViewModel.IsBusy = true;
-            SendOTPResponse response = await profileViewModel.GetSendOTPResponse("");
-            attempts = 3;
-            operatioID = response.data.operationId;
-            profileViewModel.removeLoader();
+            try
+            {
+                SendOTPResponse response = await profileViewModel.GetSendOTPResponse("");
+                if (response?.data != null)
+                {
+                    attempts = 3;
+                    operatioID = response.data.operationId;
+                }
+                else
+                {
+                    Utilities.ShowGenericError(this);
+                }
+            }
+            catch (Exception)
+            {
+                Utilities.ShowGenericError(this);
+            }
+            finally
+            {
+                profileViewModel.removeLoader();
+            }
         }
 
 		private async void confirmButton_Tapped(object sender, EventArgs e)
