@@ -56,11 +56,23 @@ namespace CalbeVio.Pages.ProfilePages.SettingsPages
         async Task sendOTPAsync()
         {
             viewModel.IsBusy = true;
-            SendOTPResponse myResponse = await viewModel.GetSendOTPResponse("");
-            attempts = 3;
-            operatioID = myResponse.data.operationId;
-
-            viewModel.removeLoader();
+            try
+            {
+                SendOTPResponse myResponse = await viewModel.GetSendOTPResponse("");
+                attempts = 3;
+                if (myResponse?.data != null)
+                    operatioID = myResponse.data.operationId;
+                else
+                    Utilities.ShowGenericError(this);
+            }
+            catch (Exception)
+            {
+                Utilities.ShowGenericError(this);
+            }
+            finally
+            {
+                viewModel.removeLoader();
+            }
         }
         #endregion
         #region Handle Events
