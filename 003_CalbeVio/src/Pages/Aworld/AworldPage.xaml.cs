@@ -29,7 +29,7 @@ namespace CalbeVio.Pages.Aworld
             {
                 var url = Utilities.getCMSLink(AworldVariant).Url;
 
-                var final_url = token != null && !String.IsNullOrEmpty(token) ? url + "?key=" + token : ext_url;
+                var final_url = token != null && !String.IsNullOrEmpty(token) ? url + "?key=" + token : url;
 
                 AWorldWebView.Source = final_url;
             }
