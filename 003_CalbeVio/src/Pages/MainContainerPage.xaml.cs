@@ -410,7 +410,7 @@ namespace CalbeVio.Pages
             {
                 var selectedBill = (Data0055)((TappedEventArgs)e).Parameter;
 
-                string[] words = selectedBill.ZCOMP.Split(' ');
+                string[] words = selectedBill.ZCOMP.Split(' ').Where(s => s != "" && s != "-").ToArray();
                 selectedBill.ZCOMP = "";
                 for (var i = 0; i < words.Length; i++)
                 {
