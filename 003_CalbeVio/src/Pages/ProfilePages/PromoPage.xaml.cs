@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using CalbeVio.Controls;
 using CalbeVio.Helpers;
@@ -131,7 +132,7 @@ namespace CalbeVio.Pages.ProfilePages
 
                         try
                         {
-                            var resultDouble = double.Parse(item.discountValue.Replace(".", ","));
+                            var resultDouble = double.Parse(item.discountValue.Replace(",", "."), CultureInfo.InvariantCulture);
                             promotionView.totalDiscount = resultDouble;
                             Console.WriteLine(resultDouble);
                         }
@@ -152,7 +153,7 @@ namespace CalbeVio.Pages.ProfilePages
                             existingPromotion.First().countUser += 1;
                             try
                             {
-                                var resultDouble = double.Parse(item.discountValue.Replace(".", ","));
+                                var resultDouble = double.Parse(item.discountValue.Replace(",", "."), CultureInfo.InvariantCulture);
                                 existingPromotion.First().totalDiscount += resultDouble;
                                 Console.WriteLine(resultDouble);
                             }
@@ -184,6 +185,11 @@ namespace CalbeVio.Pages.ProfilePages
 
                 listMyPromo.ItemsSource = viewModel.ActivePromotionsView;
                 BindableLayout.SetItemsSource(stackMyPromotionsView, viewModel.MyPromotionsView);
+            }
+            else
+            {
+                viewModel.removeLoader();
+                stackNothingRequests.IsVisible = true;
             }
         }
     }
