@@ -96,6 +96,8 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.OfferAndService
 
         async void GoToPinPage(object sender, EventArgs e)
         {
+            if (fileUploaded == null)
+                return;
             ServiceRequest_UploadDocument requestUpload = new ServiceRequest_UploadDocument();
             Stream stream = await fileUploaded.OpenReadAsync();
             byte[] bytes = new byte[stream.Length];
@@ -130,6 +132,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.OfferAndService
             deleteLabel.IsVisible = false;
             iconUploadDoc.ResourceId = "documentTecnicalRequest.svg";
             base64Image = "";
+            fileUploaded = null;
         }
 
         private async void downloadModule_Tapped(object sender, EventArgs e)
@@ -275,7 +278,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.OfferAndService
         async System.Threading.Tasks.Task<bool> RequestCameraAndGalleryPermissions()
         {
             var status = await Plugin.Permissions.CrossPermissions.Current.RequestPermissionAsync<Plugin.Permissions.CameraPermission>();
-            if (status != Plugin.Permissions.Abstractions.PermissionStatus.Granted && DeviceInfo.Platform == DevicePlatform.iOS)
+            if (status == Plugin.Permissions.Abstractions.PermissionStatus.Granted && DeviceInfo.Platform == DevicePlatform.iOS)
             {
                 status = DeviceInfo.Platform == DevicePlatform.iOS ? await Plugin.Permissions.CrossPermissions.Current.RequestPermissionAsync<Plugin.Permissions.PhotosPermission>() : Plugin.Permissions.Abstractions.PermissionStatus.Granted;
             }
