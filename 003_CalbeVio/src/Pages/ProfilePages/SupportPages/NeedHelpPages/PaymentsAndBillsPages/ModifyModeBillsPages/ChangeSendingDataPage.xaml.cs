@@ -159,7 +159,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.PaymentsAndBill
 
         private bool checkEmail()
         {
-            Regex pattern = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+            Regex pattern = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
             var email2 = entryEmail.GetEntryText();
             
             if (string.IsNullOrWhiteSpace(email2))
