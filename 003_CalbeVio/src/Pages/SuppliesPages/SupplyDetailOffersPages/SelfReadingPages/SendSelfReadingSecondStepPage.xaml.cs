@@ -103,7 +103,7 @@ namespace CalbeVio.Pages.SuppliesPages.SupplyDetailOffersPages.SelfReadingPages
                     request.commodityType = currentSupply.commodityType;
                     request.podPdr = currentSupply.podPdr;
                     request.meterNumber = meterNumber;
-                    if(response.data.responseJson.Y_MATR_CONV != null)
+                    if(response.data?.responseJson?.Y_MATR_CONV != null)
                     {
                         request.convNumber = response.data.responseJson.Y_MATR_CONV;
                     }
