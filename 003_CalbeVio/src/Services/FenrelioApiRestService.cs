@@ -101,7 +101,7 @@ namespace CalbeVio.FenrelioApiService
         {
             
             if (SavedEntityInstance.Fenrelio_APITokenExpiration <= DateTime.Now)
-                await RenewToken();
+                Task.Run(() => RenewToken()).GetAwaiter().GetResult();
             _client.DefaultRequestHeaders.Clear();
             _client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
             _client.DefaultRequestHeaders.Add("SYSTEM", "APP");
@@ -130,7 +130,7 @@ namespace CalbeVio.FenrelioApiService
                     {
                         for (int i = 0; i < SavedCookies.Count; i++)
                         {
-                            var splitted = SavedCookies[i].ToString().Split('=');
+                            var splitted = SavedCookies[i].ToString().Split(new[] { '=' }, 2);
                             var value = splitted[1];
                             var name = splitted[0];
                             SavedEntityInstance.cookieContainerStatic.Add(new Uri(RestUrl), new Cookie(name, value));
