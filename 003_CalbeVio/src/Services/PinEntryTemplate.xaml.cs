@@ -176,7 +176,7 @@ namespace CalbeVio.Controls
                 {
                     var idx_nextFrame = (idx_currentFrame + 1) >= siblings.Count ? 0 : idx_currentFrame + 1;
                     var nextFrame = siblings.ElementAt(idx_nextFrame);
-                    idx_currentFrame = idx_currentFrame + 1;
+                    idx_currentFrame = idx_nextFrame;
                     ((CustomEntry)((Frame)(nextFrame)).Content).Text = texts[i].ToString();
                 }
                 canCopy = false;
