@@ -181,7 +181,7 @@ namespace CalbeVio.ViewModels
             bool.TryParse(ParameterHelper.GetParameteryKey("concorso-serie-a-banner-visible"), out var result) ? result : false;
 
         public bool IsMGMBannerVisible =>
-            SavedEntityInstance.CurrentUserStatic?.MacroCanaleDomestici.ToLowerInvariant() == "digital";
+            SavedEntityInstance.CurrentUserStatic?.MacroCanaleDomestici?.ToLowerInvariant() == "digital";
 
         /// <summary>
         /// Checks the facture from the payload inside the user object
