@@ -61,7 +61,7 @@ namespace CalbeVio.ViewModels
 
                     items.Add(cell);
                 }
-                else if (item.LightSupply.id != null && item.LightSupply.realStatus == "ACTIVE")
+                if (item.LightSupply.id != null && item.LightSupply.realStatus == "ACTIVE")
                 {
                     CellListSupply cell = new CellListSupply();
 
