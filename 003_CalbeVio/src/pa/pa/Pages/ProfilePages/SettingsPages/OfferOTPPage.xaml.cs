@@ -70,10 +70,20 @@ namespace CalbeVio.Pages.ProfilePages.SettingsPages
         private async Task sendOTPAsync() 
         {
             homeViewModel.IsBusy = true;
-            SendOTPResponse sendOTPResponse = await homeViewModel.GetSendOTPResponse(""); 
-            this.attempts = 3;
-            this.operatioID = sendOTPResponse.data.operationId;
-            homeViewModel.removeLoader();
+            try
+            {
+                SendOTPResponse sendOTPResponse = await homeViewModel.GetSendOTPResponse(""); 
+                this.attempts = 3;
+                this.operatioID = sendOTPResponse.data.operationId;
+            }
+            catch (Exception)
+            {
+                Utilities.ShowGenericError(this);
+            }
+            finally
+            {
+                homeViewModel.removeLoader();
+            }
         }
         #endregion
 
@@ -104,10 +114,6 @@ namespace CalbeVio.Pages.ProfilePages.SettingsPages
                         homeViewModel.removeLoader();
                         return;
                     }
-                }
-                else if (requestActiveDeactiveOffer.vasCode == FenrelioApiConstants.VasEnergyMeterIncluded)
-                {
-                    Navigation.PushAsync(new SentRequestOfferPage(3));
                 }
 
                 ActiveDeactiveOfferResponse activeDeactiveOfferResponse = await homeViewModel.activeDeactiveOffer(requestActiveDeactiveOffer);
