@@ -23,6 +23,7 @@ using Firebase;
 using Android.Gms.Common;
 using Android.Util;
 using Android.Gms.Tasks;
+using Android.Gms.Extensions;
 using Plugin.CurrentActivity;
 using Android.Preferences;
 using MyApp.Droid;
@@ -74,8 +75,7 @@ namespace CalbeVio.Droid
             if (IsPlayServiceAvailable())
             {
                 CreateNotificationChannel();
-                var token = FirebaseMessaging.Instance.GetToken();
-                app.SavePushToken(token.ToString());
+                FirebaseMessaging.Instance.GetToken().AsAsync<Java.Lang.Object>().ContinueWith(token => app.SavePushToken(token.Result.ToString()), System.Threading.Tasks.TaskContinuationOptions.OnlyOnRanToCompletion);
 
                 if (Intent.Extras != null)
                 {
