@@ -62,7 +62,7 @@ namespace CalbeVio.Pages.LoginPages.RecoveryPasswordPages
             attempts = 3;
             // Save the OperationID of the OTP
 
-            operatioID = response.data.operationId ?? "";
+            operatioID = response?.data?.operationId ?? "";
             ViewModel.removeLoader();
 
         }

@@ -43,7 +43,7 @@ namespace CalbeVio.Pages.ProfilePages.SettingsPages
         {
             profielViewModel.IsBusy = true;
             var sendOTPResponse = await profielViewModel.GetSendOTPResponse("");
-            operatioID = sendOTPResponse.data.operationId;
+            operatioID = sendOTPResponse?.data?.operationId;
             profielViewModel.removeLoader();
         }
 

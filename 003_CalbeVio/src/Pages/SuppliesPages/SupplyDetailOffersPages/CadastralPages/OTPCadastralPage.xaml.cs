@@ -55,7 +55,7 @@ namespace CalbeVio.Pages.SuppliesPages.SupplyDetailOffersPages.CadastralPages
 			viewModel.IsBusy = true;
 			SendOTPResponse sOTP = await viewModel.GetSendOTPResponse("");
 			attempts = 3;
-			operatioID = sOTP.data.operationId;
+			operatioID = sOTP?.data?.operationId;
 			viewModel.removeLoader();
 		}
 

@@ -47,7 +47,7 @@ namespace CalbeVio.Pages.ProfilePages.SettingsPages
             viewModel.IsBusy = true;
             SendOTPResponse response = await viewModel.GetSendOTPResponse("");
             attempts = 3;
-            operatioID = response.data.operationId;
+            operatioID = response?.data?.operationId;
             viewModel.removeLoader();
         }
 

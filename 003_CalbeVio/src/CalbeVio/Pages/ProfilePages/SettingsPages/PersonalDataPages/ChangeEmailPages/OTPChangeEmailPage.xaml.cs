@@ -43,7 +43,7 @@ namespace CalbeVio.Pages.ProfilePages.SettingsPages.PersonalDataPages.ChangeEmai
             profileViewModel.IsBusy = true;
             SendOTPResponse result = await profileViewModel.GetSendOTPResponse("");
             attempts = 3;
-            operatioID = result.data.operationId;
+            operatioID = result?.data?.operationId;
             profileViewModel.removeLoader();
         }
 

@@ -55,7 +55,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.TechRequestPage
             SendOTPResponse resp = await profileViewModel.GetSendOTPResponse("");
 
             attempts = 3;
-            operatioID = resp.data.operationId;
+            operatioID = resp?.data?.operationId;
 
             profileViewModel.removeLoader();
         }

@@ -52,7 +52,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.TechRequestPage
             SendOTPResponse sendOTPResponse = await profileViewModel.GetSendOTPResponse("");
 
             attempts = 3;
-            operatioID = sendOTPResponse.data.operationId;
+            operatioID = sendOTPResponse?.data?.operationId;
             profileViewModel.removeLoader();
         }
 

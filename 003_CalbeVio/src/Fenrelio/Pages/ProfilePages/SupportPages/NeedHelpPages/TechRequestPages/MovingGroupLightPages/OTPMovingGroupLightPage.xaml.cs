@@ -56,7 +56,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.TechRequestPage
             profileViewModel.IsBusy = true;
             SendOTPResponse response = await profileViewModel.GetSendOTPResponse("");
             attempts = 3;
-            operatioID = response.data.operationId;
+            operatioID = response?.data?.operationId;
             profileViewModel.removeLoader();
         }
 

@@ -50,7 +50,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.TechRequestPage
             SendOTPResponse sendOTPResponse = await this.profileViewModel.GetSendOTPResponse("");
 
             this.attempts = 3;
-            this.operatioID = sendOTPResponse.data.operationId;
+            this.operatioID = sendOTPResponse?.data?.operationId;
             this.profileViewModel.removeLoader();
         }
 

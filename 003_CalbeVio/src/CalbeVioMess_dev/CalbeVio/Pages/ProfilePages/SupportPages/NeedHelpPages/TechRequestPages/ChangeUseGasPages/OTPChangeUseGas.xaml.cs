@@ -53,7 +53,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.TechRequestPage
             profileViewModel.IsBusy = true;
             SendOTPResponse phoneResponse = await profileViewModel.GetSendOTPResponse("");
             attempts = 3;
-            operatioID = phoneResponse.data.operationId;
+            operatioID = phoneResponse?.data?.operationId;
             profileViewModel.removeLoader();
         }
 
