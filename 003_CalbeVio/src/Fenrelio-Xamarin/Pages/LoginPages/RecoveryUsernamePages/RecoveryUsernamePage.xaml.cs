@@ -92,7 +92,7 @@ namespace CalbeVio.Pages
 
         bool checkEmail()
         {
-            var email_regex = new System.Text.RegularExpressions.Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+            var email_regex = new System.Text.RegularExpressions.Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
 
             if (string.IsNullOrWhiteSpace(EmailText.GetEntryText()))
             {
