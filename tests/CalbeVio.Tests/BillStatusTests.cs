@@ -25,6 +25,14 @@ namespace CalbeVio.Tests
         }
 
         [Fact]
+        public void LateAndPartlyPaidBillsGetTheirStatusAndAnEmptyTotalDoesNotThrow()
+        {
+            Assert.Equal("DELAY", GetBillStatus.GetStatusBill(new Data0055 { TOTAL_AMNT = "100", BETRH = "100", AUGBT = "0", FAEDN = DateTime.Now.AddDays(-3), ZMOR = "X" }));
+            Assert.Equal("PARTIALPAID", GetBillStatus.GetStatusBill(new Data0055 { TOTAL_AMNT = "100", BETRH = "40", AUGBT = "60", FAEDN = DateTime.Now.AddDays(20), PYMET = "S" }));
+            Assert.Equal("not_found", GetBillStatus.GetStatusBill(new Data0055 { TOTAL_AMNT = "", BETRH = "100", AUGBT = "0", FAEDN = DateTime.Now.AddDays(20) }));
+        }
+
+        [Fact]
         public void PasswordIsSentAsLowercaseMd5Hex()
         {
             Assert.Equal("5f4dcc3b5aa765d61d8327deb882cf99", GetMd5.CreateMD5("password"));

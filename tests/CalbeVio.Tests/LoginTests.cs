@@ -36,6 +36,26 @@ namespace CalbeVio.Tests
         }
 
         [Fact]
+        public async Task RetryClosesTheWrongPasswordPopupAfterAVisitToPasswordRecovery()
+        {
+            await Start();
+            await Tap("already a customer");
+            await Tap("Forgot username or password?");
+            await Tap("Recover password");
+            await Type(3, "mario.rossi@example.com");
+            await Tap("Recover");
+            await Do("back");
+            await Do("back");
+            await Tap("HideInfoPopup");
+            await Type(3, "mario.rossi");
+            await Type(4, "wrong");
+            await Tap("Log in");
+            await Tap("Retry");
+
+            Assert.DoesNotContain("Wrong user or password", Screen);
+        }
+
+        [Fact]
         public async Task ThreeWrongCodesDisableContinue()
         {
             await Start();

@@ -17,10 +17,10 @@ namespace CalbeVio.Tests
             await Tap("Offers and services");
         }
 
-        async Task SendPromoCode(string code)
+        async Task SendPromoCode(string code, bool lastSupply = false)
         {
             await Tap("Activate a promo");
-            await Tap("( )");
+            await (lastSupply ? TapLast("( )") : Tap("( )"));
             await Tap("Continue");
             await Type(2, code);
             await Tap("Send");
@@ -97,6 +97,15 @@ namespace CalbeVio.Tests
 
             Assert.Contains("Promo activated", Screen);
             Assert.Contains(Store.Users.First(u => u.Username == "mario.rossi").Promotions, p => (string)p["code"] == "ENERGY10" && (string)p["podPdr"] == "00881234567890");
+        }
+
+        [Fact]
+        public async Task APromoCanBeActivatedOnTheLightSupplyOfAnAddressWithGasToo()
+        {
+            await OpenOffersAndServices();
+            await SendPromoCode("ENERGY10", lastSupply: true);
+
+            Assert.Contains(Store.Users.First(u => u.Username == "mario.rossi").Promotions, p => (string)p["code"] == "ENERGY10" && (string)p["podPdr"] == "IT001E12345678");
         }
 
         [Fact]

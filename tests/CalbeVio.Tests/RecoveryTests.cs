@@ -65,6 +65,16 @@ namespace CalbeVio.Tests
         }
 
         [Fact]
+        public async Task ForgotPasswordTakesAnEmailWithALongTopLevelDomain()
+        {
+            await OpenRecovery("Recover password");
+            await Type(3, "nobody@example.email");
+            await Tap("Recover");
+
+            Assert.Contains("Email not found", Screen);
+        }
+
+        [Fact]
         public async Task ForgotPasswordWithAnUnknownEmailShowsEmailNotFound()
         {
             await OpenRecovery("Recover password");

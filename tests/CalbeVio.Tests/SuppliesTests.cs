@@ -151,6 +151,12 @@ namespace CalbeVio.Tests
                 Assert.StartsWith("%PDF", File.ReadAllText(file));
                 Assert.Contains("Total 95 EUR", File.ReadAllText(file));
             }
+
+            await Tap("Chiudi");
+            await Tap("82€");
+            await Tap("Chiudi");
+            await Tap("95€");
+            Assert.Contains("\n  Bimonthly consumption -\n", Screen);
         }
 
         [Fact]
