@@ -1,4 +1,4 @@
-// Stand-in for the Pelrora micro-app SDK (EU.Pelrora.Microappwrapperlibrary, wrapped by 001_IxbeRia's PelroraMicroappAndroidLibService): widgets from the stand-in server, the micro-app's screens printed by the device.
+// Stand-in for the Pelrora micro-app SDK (EU.Pelrora.Microappwrapperlibrary, wrapped by IxbeRia's PelroraMicroappAndroidLibService): widgets from the stand-in server, the micro-app's screens printed by the device.
 using System;
 using System.Collections.Generic;
 using System.Linq;
