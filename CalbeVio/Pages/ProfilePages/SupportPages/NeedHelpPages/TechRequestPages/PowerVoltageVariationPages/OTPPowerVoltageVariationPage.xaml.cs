@@ -66,13 +66,13 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.TechRequestPage
             try
             {
                 //Richiamo WebService per invio dei 4 numeri per riconoscimento
-                SendOTPResponse output22 = await profileViewModel.GetSendOTPResponse("");
+                SendOTPResponse sendOTPResponse = await profileViewModel.GetSendOTPResponse("");
 
                 attempts = 3;
 
-                if (output22?.data != null)
+                if (sendOTPResponse?.data != null)
                 {
-                    operatioID = output22.data.operationId;
+                    operatioID = sendOTPResponse.data.operationId;
                 }
                 else
                 {
@@ -91,11 +91,11 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.TechRequestPage
 
         async void confirmButton_Tapped(object sender, EventArgs e)
         {
-            string optCode = "";
+            string otpCode = "";
 
             foreach (var pinCellModel in pinGroup.ListPinCellModel)
             {
-                optCode += pinCellModel.CellValue;
+                otpCode += pinCellModel.CellValue;
             }
 
 
@@ -103,21 +103,21 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.TechRequestPage
             profileViewModel.IsBusy = true;
 
             // Richiamo WebService per Controllo della OTP Ottenuta dall'utente
-            var output24 = await profileViewModel.GetVerifyOTPResponse(optCode, operatioID);
+            var verifyOTPResponse = await profileViewModel.GetVerifyOTPResponse(otpCode, operatioID);
 
-            if (output24.statusMessage == "OK")
+            if (verifyOTPResponse.statusMessage == "OK")
             {
-                Web0450Response output302 = await profileViewModel.SendRequest450(requestJson450);
+                Web0450Response response450 = await profileViewModel.SendRequest450(requestJson450);
 
-                if (output302.data != null)
+                if (response450.data != null)
                 {
-                    if (output302.data.responseJson[0].result == "OK")
+                    if (response450.data.responseJson[0].result == "OK")
                     {
                         profileViewModel.removeLoader();
                         SentRequestOfferPage _SentRequestOfferPage = new SentRequestOfferPage(3);
                         Navigation.PushAsync(_SentRequestOfferPage);
                     }
-                    else if (output302.data.responseJson[0].code == "901")
+                    else if (response450.data.responseJson[0].code == "901")
                     {
                         ShowErrorAlready(sender, e);
 
