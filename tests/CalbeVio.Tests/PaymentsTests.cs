@@ -75,6 +75,21 @@ namespace CalbeVio.Tests
         }
 
         [Fact]
+        public async Task SendingModeByPostSendsTheTypedCityAndTheSupplysCountry()
+        {
+            await OpenPayments("Change bill delivery");
+            await TapAfter("Via Roma, 10 Milano / Delivery method / Online bill", "Fenrelio Luce");
+            await TapAfter("By post", "( )");
+            await Type(12, "Sesto San Giovanni");
+            await Tap("[ Save ]");
+            await ConfirmWithSmsCode();
+
+            Assert.Contains("Request sent", Screen);
+            var m = Mario.Supplies.First(s => (string)s["podPdr"] == "IT001E12345678")["infoPaymentMethod"];
+            Assert.Equal(("PST", "Sesto San Giovanni", "IT"), ((string)m["shippingMethod"], (string)m["shippingCity"], (string)m["shippingCountry"]));
+        }
+
+        [Fact]
         public async Task SendingModeWithARequestRunningSaysSoAndCloses()
         {
             Mario.Cases.Add(new JObject { ["caseId"] = "CASE-RUN", ["caseType"] = "ModifyPaymentData", ["caseStatus"] = "WKNG", ["availablePowerReq"] = 0, ["potentialityReq"] = 0 });

@@ -95,7 +95,7 @@ namespace CalbeVio.Pages.ProfilePages.SupportPages.NeedHelpPages.PaymentsAndBill
             requestChangeSendingMode.shippingMethod = selectedMethod;
             requestChangeSendingMode.shippingAddress = entryAddress.GetEntryText();
             requestChangeSendingMode.shippingCity = entryMunicipality.GetEntryText();
-            requestChangeSendingMode.shippingCountry = entryMunicipality.GetEntryText();
+            requestChangeSendingMode.shippingCountry = selectedSupply.supplyNation;
             requestChangeSendingMode.shippingFlatNumber = entryInternal.GetEntryText();
             requestChangeSendingMode.shippingFloor = entryFloor.GetEntryText();
             requestChangeSendingMode.shippingHouseNumber = entryCivic.GetEntryText();
