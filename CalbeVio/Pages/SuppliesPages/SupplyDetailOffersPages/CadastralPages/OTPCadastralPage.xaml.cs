@@ -82,8 +82,8 @@ namespace CalbeVio.Pages.SuppliesPages.SupplyDetailOffersPages.CadastralPages
 					
 				}
 				ShowPopUpOTPError();
-				viewModel.removeLoader();
 			}
+			viewModel.removeLoader();
 			
 		}
 		#region animation

@@ -79,8 +79,8 @@ namespace CalbeVio.Pages.ProfilePages.SettingsPages.PersonalDataPages.ChangeAddr
                     popUpOTPErrorTitle.Text = TranslateHelper.GetTranslateByKey("Lbl_Offer_OfferOTPPage_PopUpSentMess_Title2");
                 }
                 ShowPopUpOTPError();
-                profileViewModel.removeLoader();
             }
+            profileViewModel.removeLoader();
         }
         private async void ShowPopUpSentMess()
         {

@@ -70,8 +70,8 @@ namespace CalbeVio.Pages.ProfilePages.SettingsPages.PersonalDataPages.ChangeEmai
                 }
                 ShowPopUpOTPError();
                 
-                profileViewModel.removeLoader();
             }
+            profileViewModel.removeLoader();
         }
 
         private async void ShowPopUpSentMess()
