@@ -46,8 +46,8 @@ namespace CalbeVio.FenrelioApiService
             Uri midoriLoginUri = new Uri(RestUrl + "/Ned/login");
             var postData = new Dictionary<string, string>
             {
-                ["password"] = "YOUR_MIDORI_PASSWORD",
-                ["username"] = "midori"
+                ["password"] = requestInfo.password,
+                ["username"] = requestInfo.username
             };
 
             using (HttpClient client = new HttpClient())
