@@ -45,7 +45,7 @@ namespace CalbeVio.Pages
         public MainContainerPage()
         {
             InitializeComponent();
-            NavigationService.PopUpPageHandle += NavigationService_PopUpHandle;
+            NavigationService.PopUpHandle += NavigationService_PopUpHandle;
             NavigationService.PopUpPageHandle += PopUpPageFromNavigationService;
             MessagingCenter.Subscribe<AddBillsPopUpPage>(this, "NO_BILL_TO_ADD", async (sender) =>
             {
