@@ -78,7 +78,7 @@ namespace CalbeVio.Tests
         public async Task SendingModeByPostSendsTheTypedCityAndTheSupplysCountry()
         {
             await OpenPayments("Change bill delivery");
-            await TapAfter("Via Roma, 10 Milano / Delivery method / Online bill", "Fenrelio Luce");
+            await Tap("Fenrelio Luce Fix 24 / Via Roma");
             await TapAfter("By post", "( )");
             await Type(12, "Sesto San Giovanni");
             await Tap("[ Save ]");
